@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ExplosionScript : MonoBehaviour
+{
+
+  
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+
+}
