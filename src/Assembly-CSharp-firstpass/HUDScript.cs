@@ -224,6 +224,7 @@ public class HUDScript : MonoBehaviour {
 			LevelCompleteFailSCript instance = Instantiate (levelCompletePrefab) as LevelCompleteFailSCript;
 			instance.transform.parent = gameObject.transform;
 			instance.transform.localPosition = new Vector3 (0, 0, -20);
+			instance.show (false, GC.Enemy_Killed_Count * 10, GC.ENEMIES_KILLED, GC.VEHICLES_KILLED, GC.CoinsCollected, AdrenalineManager.AdrenalineValue);
 			AdrenalineManager.isInGameplay = false;
 		}
 	}
@@ -235,6 +236,7 @@ public class HUDScript : MonoBehaviour {
 			LevelCompleteFailSCript instance = Instantiate (levelCompletePrefab) as LevelCompleteFailSCript;
 			instance.transform.parent = gameObject.transform;
 			instance.transform.localPosition = new Vector3 (0, 0, -20);
+			instance.show (true, GC.Enemy_Killed_Count * 10, GC.ENEMIES_KILLED, GC.VEHICLES_KILLED, GC.CoinsCollected, AdrenalineManager.AdrenalineValue);
 			AdrenalineManager.isInGameplay = false;
 		}
 	}

@@ -32,9 +32,15 @@ public class LevelCompleteScript : MonoBehaviour {
 
 	public void onRetryPressed()
 	{
+		GC.resetAttributes ();
+		Application.LoadLevel("WaitScene");
 	}
 
 	public void onNextPressed()
 	{
+		UtilMethods.resumeGame ();
+		GC.levelToLoad = "MainScene";
+		GC.isComingFromLevelComplete = true;
+		Application.LoadLevel ("StoreScene");
 	}
 }

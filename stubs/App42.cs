@@ -1,0 +1,125 @@
+// Stand-in for the App42 (ShepHertz) C# SDK's leaderboard part (ServiceAPI, ScoreBoardService, Game, App42CallBack,
+// App42Exception), written from the game's calls. One small scoreboard in memory, shared by every service, answering at once.
+using System;
+using System.Collections.Generic;
+
+namespace com.shephertz.app42.paas.sdk.csharp
+{
+	public interface App42CallBack
+	{
+		void OnSuccess(object response);
+		void OnException(Exception e);
+	}
+
+	public class App42Exception : Exception
+	{
+		readonly int httpErrorCode, appErrorCode;
+		public App42Exception(string message, int httpErrorCode, int appErrorCode) : base(message)
+		{
+			this.httpErrorCode = httpErrorCode;
+			this.appErrorCode = appErrorCode;
+		}
+		public int GetAppErrorCode() { return appErrorCode; }
+		public int GetHttpErrorCode() { return httpErrorCode; }
+	}
+
+	public class ServiceAPI
+	{
+		public ServiceAPI(string apiKey, string secretKey) { }
+		public game.ScoreBoardService BuildScoreBoardService() { return new game.ScoreBoardService(); }
+	}
+}
+
+namespace com.shephertz.app42.paas.sdk.csharp.game
+{
+	public class Game
+	{
+		readonly List<Score> scores;
+		internal Game(List<Score> scores) { this.scores = scores; }
+		public IList<Score> GetScoreList() { return scores; }
+
+		public class Score
+		{
+			internal string gameName, userName, scoreId;
+			internal double value;
+			internal FacebookProfile profile;
+			public string GetUserName() { return userName; }
+			public double GetValue() { return value; }
+			public string GetScoreId() { return scoreId; }
+			public FacebookProfile GetFacebookProfile() { return profile; }
+			internal Score Copy() { return (Score)MemberwiseClone(); }
+
+			public class FacebookProfile
+			{
+				internal string picture;
+				public string GetPicture() { return picture; }
+			}
+		}
+	}
+
+	public class ScoreBoardService
+	{
+		const int USER_NOT_FOUND = 3013, SCORE_NOT_FOUND = 3002;
+		static readonly List<Game.Score> board = new List<Game.Score>();
+		static int lastId;
+
+		public static void ResetForTest() { board.Clear(); lastId = 0; }
+
+		public void SaveUserScore(string gameName, string userName, double gameScore, App42CallBack callBack)
+		{
+			Game.Score s = new Game.Score { gameName = gameName, userName = userName, value = gameScore, scoreId = "score-" + (++lastId) };
+			board.Add(s);
+			callBack.OnSuccess(new Game(new List<Game.Score> { s.Copy() }));
+		}
+
+		public void GetTopNRankings(string gameName, int max, App42CallBack callBack)
+		{
+			callBack.OnSuccess(new Game(Rankings(gameName, max, false)));
+		}
+
+		// Everyone on this board counts as a friend of the signed-in player.
+		public void GetTopNRankersFromFacebook(string gameName, string fbAccessToken, int max, App42CallBack callBack)
+		{
+			callBack.OnSuccess(new Game(Rankings(gameName, max, true)));
+		}
+
+		public void GetScoresByUser(string gameName, string userName, App42CallBack callBack)
+		{
+			List<Game.Score> found = board.FindAll(s => s.gameName == gameName && s.userName == userName).ConvertAll(s => s.Copy());
+			if (found.Count == 0)
+				callBack.OnException(new App42Exception("No scores found for user " + userName, 404, USER_NOT_FOUND));
+			else
+				callBack.OnSuccess(new Game(found));
+		}
+
+		public void EditScoreValueById(string scoreId, double gameScore, App42CallBack callBack)
+		{
+			Game.Score s = board.Find(x => x.scoreId == scoreId);
+			if (s == null) { callBack.OnException(new App42Exception("Score with id " + scoreId + " does not exist", 404, SCORE_NOT_FOUND)); return; }
+			s.value = gameScore;
+			callBack.OnSuccess(new Game(new List<Game.Score> { s.Copy() }));
+		}
+
+		// Each user's best score in that game, highest first (earlier first on ties), at most max of them.
+		static List<Game.Score> Rankings(string gameName, int max, bool withProfiles)
+		{
+			List<Game.Score> best = new List<Game.Score>();
+			foreach (Game.Score s in board)
+			{
+				if (s.gameName != gameName) continue;
+				int i = best.FindIndex(b => b.userName == s.userName);
+				if (i < 0) best.Add(s);
+				else if (s.value > best[i].value) best[i] = s;
+			}
+			best = best.ConvertAll(s => s.Copy());
+			List<Game.Score> ordered = new List<Game.Score>();
+			foreach (Game.Score s in best)
+			{
+				int at = ordered.FindIndex(o => s.value > o.value);
+				ordered.Insert(at < 0 ? ordered.Count : at, s);   // stable: ties keep board order
+				if (withProfiles) s.profile = new Game.Score.FacebookProfile { picture = Prime31.Facebook.pictureOf(s.userName) };
+			}
+			return ordered.GetRange(0, Math.Min(Math.Max(max, 0), ordered.Count));
+		}
+	}
+}
