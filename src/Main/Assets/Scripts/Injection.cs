@@ -11,6 +11,7 @@ public class Injection : MonoBehaviour {
 	
 	public void activateMedicHelp()
 	{
+		transform.parent = null;
 		findTarget();
 		StartCoroutine(heal(target));
 	}
