@@ -30,8 +30,9 @@ public static class Program
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
+			line = line.Split('#')[0];
 			string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-			if (w.Length == 0 || w[0].StartsWith("#")) continue;
+			if (w.Length == 0) continue;
 			if (w[0] == "quit") break;
 			Console.WriteLine("> " + Do(w, line.Trim()));
 		}

@@ -87,15 +87,21 @@ public static class GC
 			manager.GetComponent<UpsightAdmanager>().SendContentRequest(placement);
 	}
 
+	// the saved ad removal counts before StartScene has read it into AdsRemoved
+	private static bool adsRemoved()
+	{
+		return AdsRemoved || PreferenceManager.getIsAdsRemoved();
+	}
+
 	public static void showAdmob()
 	{
-		if (!AdsRemoved)
+		if (!adsRemoved())
 			MoPubAndroid.showBanner(true);
 	}
 
 	public static void hideAdmob()
 	{
-		if (AdsRemoved)
+		if (adsRemoved())
 			MoPubAndroid.destroyBanner();
 		else
 			MoPubAndroid.showBanner(false);
@@ -103,25 +109,25 @@ public static class GC
 
 	public static void loadBanner()
 	{
-		if (!AdsRemoved)
+		if (!adsRemoved())
 			MoPubAndroid.createBanner(BannerAdUnitId);
 	}
 
 	public static void showInterstitial()
 	{
-		if (!AdsRemoved)
+		if (!adsRemoved())
 			MoPubAndroid.showInterstitialAd(InterstitialAdUnitId);
 	}
 
 	public static void loadInterstitial()
 	{
-		if (!AdsRemoved)
+		if (!adsRemoved())
 			MoPubAndroid.requestInterstitialAd(InterstitialAdUnitId);
 	}
 
 	public static void initTapJoy()
 	{
-		if (!AdsRemoved)
+		if (!adsRemoved())
 			MoPubAndroid.initTapjoy();
 	}
 }
