@@ -133,4 +133,30 @@ public class GameplayRuleTests
 		Assert.Equal((2, 200, 30), (PreferenceManager.getGameLevel(), PreferenceManager.getBestScore(), PreferenceManager.getSurvivalBestScore()));
 		Assert.Equal("Score 30", Gp.Text("Heading") + " " + Gp.Text("Heading2"));
 	}
+
+	[Fact]
+	public void Boss2_LeavingItsFightCompletesNothingKillingItCompletesTheLevel()
+	{
+		Gp.Level(setup: () => PreferenceManager.setGameLevel(2));
+		Gp.OH.enemySpawner.bossTwo.activateBoss();
+		Host.Run(1);
+		Host.Press("Pause");
+		Host.Run(0.1f);
+		Assert.Equal("pressed Menu", Host.Press("Menu"));
+		Host.Run(0.5f);
+		Assert.Equal(("StartScene", 2), (EngineHost.CurrentScene, PreferenceManager.getGameLevel()));
+		Host.Press("Play");
+		Host.Run(1.5f);
+		Host.Press("Start");
+		Host.Run(0.1f);
+		Boss2Script boss = Gp.OH.enemySpawner.bossTwo;
+		boss.activateBoss();
+		PlayerBullet b = ObjectPool.Spawn(Prefabs.Bullet, boss.transform.position);
+		b.DAMAGE = 1000;
+		b.isPlayerBullet = true;
+		b.setAngleAndShoot(0, 0);
+		Assert.True(Gp.RunUntil(() => GC.LevelComplete, 5));
+		Host.Run(1.5f);
+		Assert.Equal(3, PreferenceManager.getGameLevel());
+	}
 }

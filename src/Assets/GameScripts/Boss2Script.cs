@@ -94,7 +94,7 @@ public class Boss2Script : EnemyGrenadier
 
 	void OnDisable ()
 	{
-		if (!GC.isSurvivalMod) {
+		if (!GC.isSurvivalMod && (currentHealth <= 0 || pause)) {
 			GC.LevelComplete = true;
 			GC.getObjectHandler ().HUD.onLevelComplete ();
 		}
