@@ -13,14 +13,12 @@ namespace com.shephertz.app42.paas.sdk.csharp
 
 	public class App42Exception : Exception
 	{
-		readonly int httpErrorCode, appErrorCode;
-		public App42Exception(string message, int httpErrorCode, int appErrorCode) : base(message)
+		readonly int appErrorCode;
+		public App42Exception(string message, int appErrorCode) : base(message)
 		{
-			this.httpErrorCode = httpErrorCode;
 			this.appErrorCode = appErrorCode;
 		}
 		public int GetAppErrorCode() { return appErrorCode; }
-		public int GetHttpErrorCode() { return httpErrorCode; }
 	}
 
 	public class ServiceAPI
@@ -87,7 +85,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 		{
 			List<Game.Score> found = board.FindAll(s => s.gameName == gameName && s.userName == userName).ConvertAll(s => s.Copy());
 			if (found.Count == 0)
-				callBack.OnException(new App42Exception("No scores found for user " + userName, 404, USER_NOT_FOUND));
+				callBack.OnException(new App42Exception("No scores found for user " + userName, USER_NOT_FOUND));
 			else
 				callBack.OnSuccess(new Game(found));
 		}
@@ -95,7 +93,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 		public void EditScoreValueById(string scoreId, double gameScore, App42CallBack callBack)
 		{
 			Game.Score s = board.Find(x => x.scoreId == scoreId);
-			if (s == null) { callBack.OnException(new App42Exception("Score with id " + scoreId + " does not exist", 404, SCORE_NOT_FOUND)); return; }
+			if (s == null) { callBack.OnException(new App42Exception("Score with id " + scoreId + " does not exist", SCORE_NOT_FOUND)); return; }
 			s.value = gameScore;
 			callBack.OnSuccess(new Game(new List<Game.Score> { s.Copy() }));
 		}

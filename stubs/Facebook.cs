@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Prime31
 {
-	public enum HTTPVerb { GET, POST, DELETE }
+	public enum HTTPVerb { GET, POST }
 
 	public static class FacebookManager
 	{

@@ -42,7 +42,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !(o is null) && !o.destroyed; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -57,7 +56,6 @@ namespace UnityEngine
 		internal bool active = true;
 		Transform tr;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -85,29 +83,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			foreach (var c in components) if (c is T t && !c.destroyed) return t;
-			return default(T);
-		}
-		public Component GetComponent(Type type)
-		{
-			foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			return null;
-		}
-		public T[] GetComponents<T>()
-		{
-			var list = new List<T>();
-			foreach (var c in components) if (c is T t && !c.destroyed) list.Add(t);
-			return list.ToArray();
-		}
-		public T GetComponentInChildren<T>()
-		{
-			if (!activeInHierarchy) return default(T);
-			T own = GetComponent<T>();
-			if (own != null) return own;
-			foreach (Transform child in tr)
-			{
-				T found = child.gameObject.GetComponentInChildren<T>();
-				if (found != null) return found;
-			}
 			return default(T);
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -159,7 +134,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 	}
 
 	public class Component : Object
@@ -170,18 +144,9 @@ namespace UnityEngine
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 		public Collider collider { get { return go.collider; } }
 		public AudioSource audio { get { return go.audio; } }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
-		public Camera camera { get { return go.camera; } }
-		public Renderer renderer { get { return go.renderer; } }
 	}
 
 	public class Behaviour : Component
@@ -211,14 +176,9 @@ namespace UnityEngine
 			return routine == null ? null : EngineHost.StartRoutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { foreach (var c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop(); }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.ToArray()) if (c.routine == routine) c.Stop(); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
 		public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
-		public void CancelInvoke() { EngineHost.CancelInvokes(this, null); }
-		public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
-		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -230,7 +190,6 @@ namespace UnityEngine
 		Vector3 localPos, localEuler, scale = Vector3.one;
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == parentT) return;
@@ -250,19 +209,11 @@ namespace UnityEngine
 		internal void Unlink() { if (parentT != null) parentT.children.Remove(this); parentT = null; }
 
 		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 		public Transform FindChild(string n)
 		{
 			foreach (var c in children) if (c.name == n) return c;
 			return null;
-		}
-		public Transform Find(string path)
-		{
-			Transform t = this;
-			foreach (var part in path.Split('/')) { t = t.FindChild(part); if (t == null) return null; }
-			return t;
 		}
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }

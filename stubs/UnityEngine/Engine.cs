@@ -35,7 +35,6 @@ namespace UnityEngine
 		public static string LastError;
 		public static event Action Tick;
 		public static string CurrentScene { get; private set; }
-		public static bool QuitRequested { get; internal set; }
 
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -95,16 +94,12 @@ namespace UnityEngine
 				pendingDestroys.Clear();
 				foreach (var o in batch) DestroyNow(o);
 			}
-			if (pendingLoad != null)
+			if (pendingLoad != null && (pendingOp == null || pendingOp.allowSceneActivation))
 			{
-				if (pendingOp != null && !pendingOp.allowSceneActivation) pendingOp.progress = 0.9f;
-				else
-				{
-					string name = pendingLoad; var op = pendingOp;
-					pendingLoad = null; pendingOp = null;
-					LoadScene(name);
-					if (op != null) { op.isDone = true; op.progress = 1f; }
-				}
+				string name = pendingLoad; var op = pendingOp;
+				pendingLoad = null; pendingOp = null;
+				LoadScene(name);
+				if (op != null) op.isDone = true;
 			}
 			Input.EndFrame();
 		}
@@ -115,7 +110,6 @@ namespace UnityEngine
 		}
 
 		public static GameObject CreatePrefab(string name) { var go = new GameObject(name); go.isPrefabRoot = true; return go; }
-		public static bool IsPrefab(GameObject go) { return go != null && go.IsPrefab; }
 
 		public static void Broadcast(string method, object arg)
 		{
@@ -132,7 +126,7 @@ namespace UnityEngine
 			foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
 			foreach (var go in objects.ToList()) DestroyNow(go);
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); delayedDestroys.Clear(); pendingDestroys.Clear();
-			pendingLoad = null; pendingOp = null; CurrentScene = null; QuitRequested = false; frame = 0;
+			pendingLoad = null; pendingOp = null; CurrentScene = null; frame = 0;
 			Physics.Clear(); Time.Reset(); Input.Reset();
 			Tick = null; ErrorCount = 0; LastError = null;
 			PlayerPrefs.FilePath = null; PlayerPrefs.DeleteAll();
@@ -313,14 +307,6 @@ namespace UnityEngine
 		}
 
 		internal static void AddInvoke(MonoBehaviour mb, string name, float delay) { invokes.Add((mb, name, Time.timeD + delay)); }
-		internal static void CancelInvokes(MonoBehaviour mb, string name)
-		{
-			invokes.RemoveAll(i => ReferenceEquals(i.mb, mb) && (name == null || i.name == name));
-		}
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			return invokes.Any(i => ReferenceEquals(i.mb, mb) && (name == null || i.name == name));
-		}
 
 		static void RunTimers()
 		{

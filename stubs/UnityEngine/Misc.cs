@@ -10,37 +10,31 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double timeD, unscaledD;
+		internal static double timeD;
 		static float scale = 1f;
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get { return (float)timeD; } }
-		public static float realtimeSinceStartup { get { return (float)unscaledD; } }
-		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
 		internal static void Advance(float frameTime)
 		{
 			unscaledDeltaTime = frameTime;
 			deltaTime = frameTime * scale;
 			timeD += deltaTime;
-			unscaledD += frameTime;
 		}
-		internal static void Reset() { timeD = unscaledD = 0; scale = 1f; deltaTime = unscaledDeltaTime = 0f; }
+		internal static void Reset() { timeD = 0; scale = 1f; deltaTime = unscaledDeltaTime = 0f; }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-		static bool heldNext, held, wasHeld;
+		static bool heldNext, held;
 		public static Vector3 mousePosition { get; private set; }
 		public static bool multiTouchEnabled { get; set; }
-		public static int touchCount { get { return 0; } }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
 
 		public static void SimulateKeyDown(KeyCode key) { pressed.Add(key); }
 		public static void SimulateMouse(Vector3 position, bool buttonHeld) { mousePosition = position; heldNext = buttonHeld; }
@@ -49,13 +43,12 @@ namespace UnityEngine
 		{
 			down.UnionWith(pressed);
 			pressed.Clear();
-			wasHeld = held;
 			held = heldNext;
 		}
 		internal static void EndFrame() { down.Clear(); }
 		internal static void Reset()
 		{
-			pressed.Clear(); down.Clear(); heldNext = held = wasHeld = false;
+			pressed.Clear(); down.Clear(); heldNext = held = false;
 			mousePosition = Vector3.zero; multiTouchEnabled = false;
 		}
 	}
@@ -78,24 +71,20 @@ namespace UnityEngine
 		}
 		static void Set(string key, char type, string value) { values[key] = type + ":" + value; Save(); }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			string v = Get(key, 'i');
 			return v != null ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
 		}
 		public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue)
 		{
 			string v = Get(key, 'f');
 			return v != null ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
 		}
 		public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, 's') ?? defaultValue; }
 		public static void SetString(string key, string value) { Set(key, 's', value ?? ""); }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); Save(); }
 
 		// File: one "key<TAB>type:value" a line, with \\, \t, \n escaped; written to a temp file, then moved over.
@@ -140,13 +129,11 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
 		public bool allowSceneActivation = true;
 	}
 
 	public static class Application
 	{
-		public static string loadedLevelName { get { return EngineHost.CurrentScene; } }
 		public static void LoadLevel(string name) { EngineHost.RequestLoad(name, null); }
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
@@ -154,24 +141,16 @@ namespace UnityEngine
 			EngineHost.RequestLoad(name, op);
 			return op;
 		}
-		public static void Quit()
-		{
-			Debug.Log("Application.Quit");
-			EngineHost.Broadcast("OnApplicationQuit", null);
-			EngineHost.QuitRequested = true;
-		}
 	}
 
 	public static class Debug
 	{
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { Console.WriteLine(Text(message)); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + Text(message)); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + Text(message)); }
 	}
 
 	public class Sprite : Object { }
-	public class AudioClip : Object { }
 
 	public class Renderer : Component { public bool enabled = true; }
 
@@ -189,7 +168,6 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		bool playing;
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
@@ -210,25 +188,11 @@ namespace UnityEngine
 	{
 		public float orthographicSize = 5f;
 		public float farClipPlane = 1000f;
-		public static Camera main
-		{
-			get
-			{
-				foreach (var go in EngineHost.LiveObjects())
-					if (go.tag == "MainCamera") { var cam = go.GetComponent<Camera>(); if (cam != null && cam.enabled) return cam; }
-				return null;
-			}
-		}
 		float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
 			Vector3 c = transform.position;
 			return new Vector3(c.x + (p.x - Screen.width / 2f) * UnitsPerPixel, c.y + (p.y - Screen.height / 2f) * UnitsPerPixel, c.z + p.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 w)
-		{
-			Vector3 c = transform.position;
-			return new Vector3((w.x - c.x) / UnitsPerPixel + Screen.width / 2f, (w.y - c.y) / UnitsPerPixel + Screen.height / 2f, w.z - c.z);
 		}
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0f)), Vector3.forward); }
 	}
@@ -241,15 +205,12 @@ namespace UnityEngine
 	}
 
 	// A picture from a local file path (PNG header size, else 64x64), or a blank 64x64 texture; done at once.
-	public class WWW : IDisposable
+	public class WWW
 	{
-		public string url { get; private set; }
 		public bool isDone { get { return true; } }
-		public string error { get { return null; } }
 		public Texture2D texture { get; private set; }
 		public WWW(string url)
 		{
-			this.url = url;
 			string path = url != null && url.StartsWith("file://") ? url.Substring(7) : url;
 			int w = 64, h = 64;
 			try
@@ -268,15 +229,12 @@ namespace UnityEngine
 			catch (IOException) { }
 			texture = new Texture2D(w, h) { name = path ?? "" };
 		}
-		public void Dispose() { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : Attribute
 	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 }

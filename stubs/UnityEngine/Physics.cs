@@ -11,7 +11,6 @@ namespace UnityEngine
 		static int nextId;
 		internal readonly int id = ++nextId;
 		public bool enabled = true;
-		public bool isTrigger;
 		internal virtual Vector3 BoxSize { get { return Vector3.one; } }
 		internal virtual Vector3 BoxCenter { get { return Vector3.zero; } }
 		public Bounds bounds
@@ -34,7 +33,6 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public bool isKinematic;
 		public void WakeUp() { }
 	}
 
@@ -155,8 +153,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return Cast(origin, direction, Mathf.Infinity).Count > 0; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Cast(origin, direction, maxDistance).Count > 0; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
 		{
@@ -164,9 +160,7 @@ namespace UnityEngine
 			hitInfo = hits.FirstOrDefault();
 			return hits.Count > 0;
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance); }
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return Cast(origin, direction, maxDistance).ToArray(); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return Cast(ray.origin, ray.direction, maxDistance).ToArray(); }
 	}
 }
