@@ -9,12 +9,9 @@ public class tk2dUIItem : MonoBehaviour
 	public GameObject sendMessageTarget;
 	public string SendMessageOnClickMethodName = "";
 
-	// A press as tk2d's raycast would deliver it: only on an active button whose collider (if any) is enabled.
+	// A press that reached the button (the host decides, as tk2d's raycast would, whether a touch reaches it).
 	public void SimulateClick()
 	{
-		if (!gameObject.activeInHierarchy) return;
-		Collider c = GetComponent<Collider>();
-		if (c != null && !c.enabled) return;
 		if (OnClick != null) OnClick();
 		if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName))
 			sendMessageTarget.SendMessage(SendMessageOnClickMethodName, SendMessageOptions.DontRequireReceiver);

@@ -56,12 +56,7 @@ namespace UnityEngine
 				Debug.LogError("Scene '" + name + "' couldn't be loaded: no builder is registered for it.");
 				return;
 			}
-			var doomed = objects.Where(o => !o.destroyed && !o.IsPrefab && !o.transform.root.gameObject.kept).ToList();
-			foreach (var go in doomed)
-				foreach (var mb in Behaviours(go))
-					if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
-			foreach (var go in doomed) if (go.transform.parent == null) DestroyNow(go);
-			foreach (var go in doomed) DestroyNow(go);
+			Unload(objects.Where(o => !o.destroyed && !o.IsPrefab && !o.transform.root.gameObject.kept).ToList());
 			CurrentScene = name;
 			build();
 		}
@@ -120,11 +115,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (var go in objects.ToList())
-				foreach (var mb in Behaviours(go))
-					if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
-			foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
-			foreach (var go in objects.ToList()) DestroyNow(go);
+			Unload(objects.ToList());
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); delayedDestroys.Clear(); pendingDestroys.Clear();
 			pendingLoad = null; pendingOp = null; CurrentScene = null; frame = 0;
 			Physics.Clear(); Time.Reset(); Input.Reset();
@@ -360,6 +351,16 @@ namespace UnityEngine
 				c.gameObject.components.Remove(c);
 			}
 			else o.destroyed = true;
+		}
+
+		// OnDisable for every script of these objects first (all still findable), then each is destroyed.
+		static void Unload(List<GameObject> doomed)
+		{
+			foreach (var go in doomed)
+				foreach (var mb in Behaviours(go))
+					if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
+			foreach (var go in doomed) if (go.transform.parent == null) DestroyNow(go);
+			foreach (var go in doomed) DestroyNow(go);
 		}
 
 		internal static void Collect(GameObject go, List<GameObject> into)

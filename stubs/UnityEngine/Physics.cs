@@ -111,12 +111,13 @@ namespace UnityEngine
 				if (Usable(a) && Usable(b)) Send(b.gameObject, "OnTriggerEnter", a);
 			}
 
+			var live = LiveColliders();
 			foreach (var go in EngineHost.LiveObjects())
 				foreach (var ps in go.components.OfType<ParticleSystem>().ToList())
 				{
 					if (!go.Live || ps.destroyed) continue;
 					var area = new Bounds(ps.transform.position, new Vector3(ps.size.x, ps.size.y, 0));
-					var hitObjects = LiveColliders().Where(c => c.gameObject != go && Overlap(area, c.bounds)).Select(c => c.gameObject).Distinct().ToList();
+					var hitObjects = live.Where(c => Usable(c)).Where(c => c.gameObject != go && Overlap(area, c.bounds)).Select(c => c.gameObject).Distinct().ToList();
 					foreach (var target in hitObjects) if (target.Live) Send(target, "OnParticleCollision", go);
 				}
 		}
