@@ -9,13 +9,14 @@ public class GameplayRuleTests
 	public void Chain_AFollowerLeavesTheLeaderHandsOverAndTheLastDeathEndsTheGame()
 	{
 		Gp.Level();
-		UnitScript leader = Gp.Leader, a = Gp.Recruit(1), b = Gp.Recruit(0);
+		UnitScript leader = Gp.Leader, a = Gp.Recruit(9), b = Gp.Recruit(0);   // a: a Patriot, not released
 		foreach (UnitScript u in new[] { leader, a, b }) Gp.Tough(u);
 		Host.Stick(1, 0);
 		Host.Run(1);
 		Host.StickOff();
 		Assert.True(b.node.Previous == a && a.node.Previous == leader);
 		Gp.Hit(a);   // a follower: the one behind closes up to the one before
+		Assert.Empty(Gp.OH.SuiList);
 		Host.Run(1);
 		Assert.Equal(new[] { leader, b }, Host.Squad());
 		Assert.True(b.node.Previous == leader && leader.node.Next == b);

@@ -176,6 +176,9 @@ public class MenuStoreTests
 		T2.Go("UpgradeMedic");   // from the soldier list: a locked one
 		Assert.Equal("MEDICS", T2.Text("SoldierName"));
 		Assert.Equal("3000", T2.Text("UnlockCost"));
+		T2.Go("NextSoldier");   // Next moves on from the soldier shown
+		Assert.Equal("RPG", T2.Text("SoldierName"));
+		T2.Go("PrevSoldier");
 		Assert.Contains("covered", Host.Press("Upgrade1"));
 		T2.Go("Unlock");
 		Assert.True(PreferenceManager.getUnitUnlocked(GC.Player.MEDICS));

@@ -144,6 +144,7 @@ public class PlayerUpgradePanel : MonoBehaviour {
 
 	public void showSoldierDetails(UnitBase pSoldier) {
 		soldier = pSoldier;
+		SoldierIndex = System.Array.IndexOf (unitsPrefabs, pSoldier);
 		soldierUnit.sprite = unitSprites[SoldierIndex];
 		title.text = getPlayerName (pSoldier.type);
 		costType1 = getUpdatedCost (PreferenceManager.getUnitLevel (soldier.type, soldier.type1), soldier.type1UpgradeCost ());

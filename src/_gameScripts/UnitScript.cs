@@ -413,6 +413,7 @@ public class UnitScript : UnitBase
                     if (gameObject.name.Contains("Suicider"))
                     {
                         GC.getObjectHandler().removeSuiciderFromList(gameObject);
+                        if (!GetComponent<SuiciderUnitScript>().released) RemoveFromList();
                     }
                     else
                     {
@@ -457,6 +458,7 @@ public class UnitScript : UnitBase
                 if (gameObject.name.Contains("Suicider"))
                 {
                     GC.getObjectHandler().removeSuiciderFromList(gameObject);
+                    if (!GetComponent<SuiciderUnitScript>().released) RemoveFromList();
                 }
                 else
                 {
@@ -650,6 +652,7 @@ public class UnitScript : UnitBase
                     if (gameObject.name.Contains("Suicider"))
                     {
                         GC.getObjectHandler().removeSuiciderFromList(gameObject);
+                        if (!GetComponent<SuiciderUnitScript>().released) RemoveFromList();
                     }
                     else
                     {
