@@ -53,11 +53,13 @@ public static class Host
 
 	public static void Key(KeyCode key) { Input.SimulateKeyDown(key); }
 
-	public static void Stick(float x, float y)
+	// Holds the stick towards x, y; false when that is no direction and the stick is let go.
+	public static bool Stick(float x, float y)
 	{
 		Vector3 dir = new Vector3(x, y, 0);
-		if (dir.magnitude < 0.001f) { StickOff(); return; }
+		if (dir.magnitude < 0.001f) { StickOff(); return false; }
 		Input.SimulateMouse(StickCentre + dir.normalized * StickReach, true);
+		return true;
 	}
 
 	public static void StickOff() { Input.SimulateMouse(StickCentre, false); }
@@ -76,9 +78,10 @@ public static class Host
 
 	public static void Quit() { EngineHost.Broadcast("OnApplicationQuit", null); }
 
-	// A touch on the control named name: reaches it only as tk2d's raycast would, then clicks it.
+	// A touch on the control named name: read after the pending Starts, as in a Unity frame; reaches it only as tk2d's raycast would, then clicks it.
 	public static string Press(string name)
 	{
+		EngineHost.StartPending();
 		List<tk2dUIItem> items = Items().Where(i => i.name == name).ToList();
 		if (items.Count == 0) return "no control named " + name + " here";
 		string why = null;
@@ -161,8 +164,11 @@ public static class Host
 			sb.AppendLine((GC.isSurvivalMod ? "survival" : "campaign") + ": kills " + GC.Enemy_Killed_Count
 				+ (spawner != null ? ", enemies sent " + spawner.counter + (GC.isSurvivalMod ? "" : "/" + spawner.totalEnemyInLevel) : "")
 				+ (GC.isGameOver ? ", GAME OVER" : "") + (GC.LevelComplete ? ", LEVEL COMPLETE" : ""));
+			GameObject cam = Find("Main Camera");
+			if (cam != null) sb.AppendLine("  camera " + At(cam));
 			foreach (UnitScript u in Squad())
-				sb.AppendLine("  unit " + u.type + " " + At(u.gameObject) + " health " + u.currentHealth.ToString("F1") + "/" + u.health.ToString("F0") + (u.isLeader ? " LEADER" : ""));
+				sb.AppendLine("  unit " + u.type + " " + At(u.gameObject) + " facing " + (u.transform.localScale.x < 0 ? "left" : "right")
+					+ " health " + u.currentHealth.ToString("F1") + "/" + u.health.ToString("F0") + (u.isLeader ? " LEADER" : ""));
 			foreach (GameObject e in Tagged("enemy"))
 				sb.AppendLine("  enemy " + e.name.Replace("(Clone)", "") + " " + At(e));
 			foreach (GameObject s in Tagged("stray"))
@@ -184,6 +190,9 @@ public static class Host
 				texts.Add((plain ? go.transform.parent.name + "/" : "") + go.name + "=" + text.Replace("\n", " ").Replace("\r", ""));
 		}
 		if (texts.Count > 0) sb.AppendLine("texts: " + string.Join("; ", texts));
+		List<string> bars = new[] { "KillBar", "Upgrade1Bar", "Upgrade2Bar", "Upgrade3Bar", "AdrenalineBar" }.Select(Find)
+			.Where(b => b != null && b.activeInHierarchy).Select(b => b.name + " " + b.transform.localScale.x.ToString("0.##")).ToList();
+		if (bars.Count > 0) sb.AppendLine("bars (x scale): " + string.Join(", ", bars));
 		sb.Append(Controls());
 		return sb.ToString();
 	}

@@ -191,7 +191,7 @@ public static class Prefabs
 			GC.PlayerUpgrade.ATTACK, 7000, Cannon.BulletPattern.Flame, 250, 1, 0.6f, 10);
 		f.isFlameThrower = true;
 		GameObject flame = Make.Child(f.gunObject, "unitParticle", 0, 0, 0, false);
-		flame.AddComponent<ParticleSystem>().size = new Vector2(300, 300);
+		flame.AddComponent<ParticleSystem>().size = new Vector2(500, 500);   // reaches the range, 250
 		f.unitCannon.flame = flame;
 		return f;
 	}

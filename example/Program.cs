@@ -58,8 +58,7 @@ public static class Program
 				if (w.Length == 2 && w[1] == "off") { Host.StickOff(); return "stick released"; }
 				if (w.Length < 3 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out a)
 					|| !float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b)) return "usage: stick X Y | stick off";
-				Host.Stick(a, b);
-				return "stick held towards " + a + ", " + b;
+				return Host.Stick(a, b) ? "stick held towards " + a + ", " + b : "stick released";
 			case "key":
 				if (w.Length == 2 && w[1] == "escape") { Host.Key(KeyCode.Escape); return "escape pressed (seen on the next frame)"; }
 				return "usage: key escape";

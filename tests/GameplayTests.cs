@@ -140,6 +140,12 @@ public class GameplayTests
 		Assert.Equal(new[] { leader, recruit }, Host.Squad());
 		Assert.True(recruit.isFollowing && recruit.unitCannon.isTriggerOn && recruit.node.Previous == leader && leader.node.Next == recruit);
 		Assert.False(Host.Find("Indicator(Clone)").activeInHierarchy);
+		UnitScript flame = Gp.Recruit(7);   // a flame thrower standing still, the only gun left, burns an enemy that comes to it
+		Gp.Tough(flame);
+		leader.unitCannon.range = recruit.unitCannon.range = 0;
+		Assert.True(Gp.RunUntil(() => Host.Tagged("enemy").Count > 0, 10));
+		GameObject enemy = Host.Tagged("enemy")[0];
+		Assert.True(Gp.RunUntil(() => !enemy.activeInHierarchy, 15));
 	}
 
 	[Fact]
@@ -253,7 +259,7 @@ public class GameplayTests
 		Assert.Equal(new[] { score, score, GC.ENEMIES_KILLED.ToString(), "0", GC.CoinsCollected.ToString() },
 			new[] { "Score", "BestScore", "SoldiersKilled", "VehiclesKilled", "CoinsEarned" }.Select(Gp.Text));
 		Assert.Equal(5, GC.Enemy_Killed_Count);
-		Assert.Equal(AdrenalineManager.AdrenalineValue * 10.5f, Host.Find("AdrenalineBar").transform.localScale.x, 2);
+		Assert.Contains("AdrenalineBar " + (AdrenalineManager.AdrenalineValue * 10.5f).ToString("0.##"), Host.Show());
 		Assert.Equal("pressed Next", Host.Press("Next"));
 		Host.Run(0.5f);
 		Assert.Equal("StoreScene", EngineHost.CurrentScene);

@@ -159,7 +159,10 @@ public class MenuStoreTests
 	public void Job15_SoldierUpgrades_BrowseUpgradeAndUnlock()
 	{
 		T2.Menu();
-		T2.Go("Store", "SoldierUpgrades");
+		T2.Go("Store");
+		Assert.Equal("pressed SoldierUpgrades", Host.Press("SoldierUpgrades"));
+		Assert.Equal("Unlock can't be pressed: not shown", Host.Press("Unlock"));   // the panel's Start came first: the sniper is unlocked
+		Host.Run(1.2f);
 		Assert.Equal("SNIPER", T2.Text("SoldierName"));
 		Assert.Equal(new[] { "RANGE", "HEALTH", "ATTACK" }, new[] { "Upgrade1Name", "Upgrade2Name", "Upgrade3Name" }.Select(T2.Text));
 		T2.Go("Upgrade2");
@@ -323,7 +326,7 @@ public class MenuStoreTests
 		Assert.True(T2.Lose());
 		float shown = AdrenalineManager.AdrenalineValue;
 		Host.Run(4);
-		Assert.Equal(shown * 10.5f, Host.Find("AdrenalineBar").transform.localScale.x, 2);
+		Assert.Contains("AdrenalineBar " + (shown * 10.5f).ToString("0.##"), Host.Show());
 	}
 
 	[Fact]

@@ -66,13 +66,7 @@ namespace UnityEngine
 			frame++;
 			Time.Advance(FrameTime);
 			Input.BeginFrame();
-			for (int round = 0; round < 20; round++)
-			{
-				var fresh = LiveBehaviours().Where(mb => mb.onEnabled && !mb.started).ToList();
-				if (fresh.Count == 0) break;
-				foreach (var mb in fresh)
-					if (mb.onEnabled && !mb.started && !mb.destroyed && mb.go.Live) { mb.started = true; Call(mb, "Start"); }
-			}
+			StartPending();
 			StepCoroutines(Coroutine.Wait.Fixed);
 			RunAll("Update");
 			StepCoroutines(Coroutine.Wait.Frame);
@@ -97,6 +91,18 @@ namespace UnityEngine
 				if (op != null) op.isDone = true;
 			}
 			Input.EndFrame();
+		}
+
+		// Start for every script that became active since, in load order, as Unity does before a frame's input and Update.
+		public static void StartPending()
+		{
+			for (int round = 0; round < 20; round++)
+			{
+				var fresh = LiveBehaviours().Where(mb => mb.onEnabled && !mb.started).ToList();
+				if (fresh.Count == 0) break;
+				foreach (var mb in fresh)
+					if (mb.onEnabled && !mb.started && !mb.destroyed && mb.go.Live) { mb.started = true; Call(mb, "Start"); }
+			}
 		}
 
 		public static void Run(float seconds)
@@ -202,9 +208,8 @@ namespace UnityEngine
 			while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
 			ErrorCount++;
 			LastError = where + ": " + e.GetType().Name + ": " + e.Message;
-			var lines = (e.StackTrace ?? "").Split('\n').Select(l => l.TrimEnd())
-				.Where(l => !l.Contains(" System.Reflection.") && !l.Contains("InvokeStub_") && !l.Contains("UnityEngine.EngineHost.")).Take(3);
-			Console.Error.WriteLine(LastError + Environment.NewLine + string.Join(Environment.NewLine, lines));
+			string at = (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0);
+			Console.Error.WriteLine("error: " + LastError + (at != null ? " (" + at + ")" : ""));
 		}
 
 		// ---- coroutines and Invoke ----
