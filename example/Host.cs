@@ -14,7 +14,8 @@ public static class Host
 	public static readonly Vector3 StickCentre = new Vector3(150, 150, 0); // screen position of the movement stick
 	public const float StickReach = 60;
 
-	public static void Start(string prefsPath, int seed = 1, string fbId = "10001", string fbName = "Local Player")
+	// serverPath: the file that keeps the App42 and Facebook servers' data between starts and players; null keeps it in memory.
+	public static void Start(string prefsPath, int seed = 1, string fbId = "10001", string fbName = "Local Player", string serverPath = null)
 	{
 		EngineHost.Reset();
 		InBackground = false;
@@ -23,11 +24,12 @@ public static class Host
 		Random.InitState(seed);
 		Screen.width = 1280;
 		Screen.height = 768;
-		Facebook.ResetForTest();
+		ServerFile.Path = serverPath;
+		Facebook.Restart();
 		Facebook.localUserId = fbId;
 		Facebook.localUserName = fbName;
 		GoogleIAB.ResetForTest();
-		ScoreBoardService.ResetForTest();
+		ScoreBoardService.Restart();
 		Upsight.Requests.Clear();
 		MoPubAndroid.Requests.Clear();
 		// the game's statics as a new process has them

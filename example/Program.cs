@@ -1,5 +1,6 @@
 // The console program: starts the game at the splash and plays it from commands read on standard input, one a line.
-// Options: --prefs PATH (saved preferences, default payday.prefs beside the program), --fb-id ID, --fb-name NAME, --seed N.
+// Options: --prefs PATH (saved preferences, default payday.prefs beside the program), --server PATH (the App42 and Facebook
+// servers' data, default payday.server beside the program), --fb-id ID, --fb-name NAME, --seed N.
 using System;
 using System.Globalization;
 using System.IO;
@@ -12,21 +13,23 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string prefs = Path.Combine(AppContext.BaseDirectory, "payday.prefs"), fbId = "10001", fbName = "Local Player";
+		string server = Path.Combine(AppContext.BaseDirectory, "payday.server");
 		int seed = Environment.TickCount;
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch (args[i])
 			{
 				case "--prefs": prefs = args[i + 1]; break;
+				case "--server": server = args[i + 1]; break;
 				case "--fb-id": fbId = args[i + 1]; break;
 				case "--fb-name": fbName = args[i + 1]; break;
 				case "--seed": seed = int.Parse(args[i + 1]); break;
 				default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
-		Host.Start(prefs, seed, fbId, fbName);
+		Host.Start(prefs, seed, fbId, fbName, server);
 		Host.Run(1);
-		Console.WriteLine("> Payday Defenders started (" + EngineHost.CurrentScene + "), preferences in " + prefs + ". " + Help);
+		Console.WriteLine("> Payday Defenders started (" + EngineHost.CurrentScene + "), preferences in " + prefs + ", servers' data in " + server + ". " + Help);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

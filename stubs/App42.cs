@@ -1,7 +1,9 @@
 // Stand-in for the App42 (ShepHertz) C# SDK's leaderboard part (ServiceAPI, ScoreBoardService, Game, App42CallBack,
-// App42Exception), written from the game's calls. One small scoreboard in memory, shared by every service, answering at once.
+// App42Exception), written from the game's calls. One small scoreboard, shared by every service, answering at once; kept in
+// the host's server file (ServerFile) when it names one.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace com.shephertz.app42.paas.sdk.csharp
 {
@@ -61,12 +63,28 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 		static readonly List<Game.Score> board = new List<Game.Score>();
 		static int lastId;
 
-		public static void ResetForTest() { board.Clear(); lastId = 0; }
+		// The board as the server holds it: the server file's scores, or none without a file.
+		public static void Restart()
+		{
+			board.Clear();
+			lastId = 0;
+			foreach (string[] f in ServerFile.Read("app42"))
+				if (f[0] == "next") lastId = int.Parse(f[1]);
+				else board.Add(new Game.Score { gameName = f[1], userName = f[2], value = double.Parse(f[3], CultureInfo.InvariantCulture), scoreId = f[4] });
+		}
+
+		static void Store()
+		{
+			List<string[]> rows = board.ConvertAll(s => new[] { "score", s.gameName, s.userName, s.value.ToString("R", CultureInfo.InvariantCulture), s.scoreId });
+			rows.Add(new[] { "next", lastId.ToString() });
+			ServerFile.Write("app42", rows);
+		}
 
 		public void SaveUserScore(string gameName, string userName, double gameScore, App42CallBack callBack)
 		{
 			Game.Score s = new Game.Score { gameName = gameName, userName = userName, value = gameScore, scoreId = "score-" + (++lastId) };
 			board.Add(s);
+			Store();
 			callBack.OnSuccess(new Game(new List<Game.Score> { s.Copy() }));
 		}
 
@@ -95,6 +113,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 			Game.Score s = board.Find(x => x.scoreId == scoreId);
 			if (s == null) { callBack.OnException(new App42Exception("Score with id " + scoreId + " does not exist", SCORE_NOT_FOUND)); return; }
 			s.value = gameScore;
+			Store();
 			callBack.OnSuccess(new Game(new List<Game.Score> { s.Copy() }));
 		}
 
@@ -115,7 +134,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 			{
 				int at = ordered.FindIndex(o => s.value > o.value);
 				ordered.Insert(at < 0 ? ordered.Count : at, s);   // stable: ties keep board order
-				if (withProfiles) s.profile = new Game.Score.FacebookProfile { picture = Prime31.Facebook.pictureOf(s.userName) };
+				if (withProfiles) s.profile = new Game.Score.FacebookProfile { picture = "https://graph.facebook.com/" + s.userName + "/picture" };
 			}
 			return ordered.GetRange(0, Math.Min(Math.Max(max, 0), ordered.Count));
 		}

@@ -1,9 +1,11 @@
 // Stand-in for Prime31's Facebook plugin (FacebookAndroid, FacebookManager, Facebook.graphRequest, HTTPVerb), written from
-// the game's calls. A sign-in for one local player whose id, name and picture the host sets (Facebook.localUserId/
-// localUserName/localPicture); graph requests answer at once from that profile and from the scores posted to it.
+// the game's calls. A sign-in for one local player whose id and name the host sets (Facebook.localUserId/localUserName);
+// graph requests answer at once from the players who signed in and the scores they posted, kept in the host's server file
+// (ServerFile) when it names one.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Prime31
@@ -20,7 +22,7 @@ namespace Prime31
 	{
 		public static void loginWithReadPermissions(string[] permissions)
 		{
-			Facebook.sessionOpen = true;
+			Facebook.SignIn();
 			Debug.Log("Facebook: session opened for " + Facebook.localUserName);
 			FacebookManager.RaiseSessionOpened();
 		}
@@ -41,15 +43,37 @@ namespace Prime31
 	{
 		public static string localUserId = "10001";
 		public static string localUserName = "Local Player";
-		public static string localPicture = "";
 		internal static bool sessionOpen;
-		static readonly Dictionary<string, long> postedScores = new Dictionary<string, long>();   // user id -> score
+		class Account { public string id, name, score; }
+		static readonly List<Account> players = new List<Account>();   // in sign-in order; score "" until one is posted
 
 		public static readonly Facebook instance = new Facebook();
 
-		public static string pictureOf(string userId) { return userId == localUserId ? localPicture ?? "" : ""; }
+		// The players as the server holds them: the server file's, or none without a file; no session open yet.
+		public static void Restart()
+		{
+			sessionOpen = false;
+			players.Clear();
+			foreach (string[] f in ServerFile.Read("facebook")) players.Add(new Account { id = f[0], name = f[1], score = f[2] });
+		}
 
-		public static void ResetForTest() { sessionOpen = false; postedScores.Clear(); }
+		internal static void SignIn()
+		{
+			sessionOpen = true;
+			Player(localUserId);
+			Store();
+		}
+
+		static void Store() { ServerFile.Write("facebook", players.ConvertAll(p => new[] { p.id, p.name, p.score })); }
+
+		// The account of that id; the local player's takes the name the host gave.
+		static Account Player(string id)
+		{
+			Account a = players.Find(p => p.id == id);
+			if (a == null) players.Add(a = new Account { id = id, name = id, score = "" });
+			if (id == localUserId) a.name = localUserName;
+			return a;
+		}
 
 		public void graphRequest(string graphPath, HTTPVerb httpMethod, Action<string, object> completionHandler)
 		{
@@ -67,19 +91,16 @@ namespace Prime31
 				result = User(id);
 			else if (parts.Length == 2 && parts[1] == "scores" && httpMethod == HTTPVerb.POST && id == localUserId && parameters != null && parameters.ContainsKey("score"))
 			{
-				postedScores[id] = Convert.ToInt64(parameters["score"]);
+				Player(id).score = Convert.ToInt64(parameters["score"]).ToString();
+				Store();
 				result = true;
 			}
 			else if (parts.Length == 2 && parts[1] == "scores" && httpMethod == HTTPVerb.GET)
 			{
 				// "me/scores": the player's own score; any other "<app>/scores": every posted score, highest first
-				List<KeyValuePair<string, long>> rows = new List<KeyValuePair<string, long>>();
-				foreach (KeyValuePair<string, long> s in postedScores)
-					if (parts[0] != "me" || s.Key == localUserId) rows.Add(s);
-				rows.Sort((a, b) => b.Value.CompareTo(a.Value));
 				ArrayList data = new ArrayList();
-				foreach (KeyValuePair<string, long> s in rows)
-					data.Add(new Hashtable { { "score", s.Value }, { "user", User(s.Key) } });
+				foreach (Account a in players.Where(p => p.score != "" && (parts[0] != "me" || p.id == localUserId)).OrderByDescending(p => long.Parse(p.score)))
+					data.Add(new Hashtable { { "score", long.Parse(a.score) }, { "user", User(a.id) } });
 				result = new Hashtable { { "data", data } };
 			}
 			else
@@ -89,7 +110,8 @@ namespace Prime31
 
 		static Hashtable User(string id)
 		{
-			return new Hashtable { { "id", id }, { "name", id == localUserId ? localUserName : id } };
+			Account a = players.Find(p => p.id == id);
+			return new Hashtable { { "id", id }, { "name", id == localUserId ? localUserName : a != null ? a.name : id } };
 		}
 	}
 }

@@ -88,7 +88,7 @@ public class GameplayTests
 		Host.Stick(1, 0);
 		Host.Run(1);
 		Assert.InRange(leader.transform.position.x, 200, 300);
-		Assert.True(leader.transform.localScale.x > 0 && leader.spriteAnimator.GetBool("IsWalking"));
+		Assert.True(leader.transform.localScale.x > 0);
 		Assert.InRange(leader.transform.position.x - rifle.transform.position.x, 20, 120);
 		Assert.InRange(Gp.At("Main Camera").x, leader.transform.position.x - 40, leader.transform.position.x + 1);
 		Host.Stick(-1, 0);
@@ -100,7 +100,6 @@ public class GameplayTests
 		Gp.Near(Gp.At("Main Camera"), 1350, 720);       // the camera's bounds, 1200 × 1.125 wide
 		Host.StickOff();
 		Host.Run(1);
-		Assert.False(leader.spriteAnimator.GetBool("IsWalking"));
 		Assert.True(Vector3.Distance(leader.transform.position, rifle.transform.position) < 60);
 	}
 

@@ -9,9 +9,9 @@ using Xunit;
 static class T2
 {
 	// A started game at the menu; the two tutorials marked done unless asked otherwise.
-	public static void Menu(bool tutorialsDone = true, string prefs = null)
+	public static void Menu(bool tutorialsDone = true, string prefs = null, string server = null, string fbId = "10001", string fbName = "Local Player")
 	{
-		Host.Start(prefs, 1);
+		Host.Start(prefs, 1, fbId, fbName, server);
 		if (tutorialsDone) { PreferenceManager.setTutorialShown(); PreferenceManager.setStoreTutorialShown(); }
 		Host.Run(0.5f);
 		Assert.Equal("StartScene", EngineHost.CurrentScene);
@@ -68,6 +68,13 @@ static class T2
 	{
 		foreach (UnitScript u in Host.Squad()) u.currentHealth = 0.5f;
 		return Ended();
+	}
+
+	// The leader made tough until the campaign level is won and its end screen is up.
+	public static bool Win()
+	{
+		Leader.health = Leader.currentHealth = 1000;
+		return Hurry(() => Host.Find("LevelEnd(Clone)") != null, 120) && Ended(0);
 	}
 
 	public static bool Ended(float max = 60)
@@ -280,7 +287,13 @@ public class MenuStoreTests
 	[Fact]
 	public void Job19_Survival_NeverCompletesAndItsScoreReachesTheFacebookLeaderboard()
 	{
-		T2.Menu();
+		string server = Path.GetTempFileName();   // the App42 and Facebook servers, shared by two players
+		T2.Menu(server: server, fbId: "20002", fbName: "Ann Smith");   // a friend plays a short game first
+		T2.Go("Play", "Survival");
+		Assert.True(T2.Kill(1) && T2.Lose());
+		string friend = T2.End("Score");
+		T2.Go("Facebook");
+		T2.Menu(server: server);
 		T2.Go("Play", "Survival");
 		EnemySpawnerScript spawner = GC.getObjectHandler().enemySpawner;
 		Assert.True(T2.Kill(spawner.totalEnemyInLevel + 2));
@@ -294,23 +307,29 @@ public class MenuStoreTests
 		Assert.Equal("10001", GC.App42_userId);
 		Assert.False(T2.Shown("Facebook"));
 		Assert.Equal(new[] { "Local", score }, T2.Row(0));
+		Assert.Equal(new[] { "Ann", friend }, T2.Row(1));
 		Assert.Contains("Facebook dialog apprequests", T2.Captured(() => T2.Go("InviteFriend")));
 	}
 
 	[Fact]
 	public void Job20_CampaignFacebook_LoginLoadsBestSavesTheWonLevelAndShowsFriends()
 	{
-		T2.Menu();
+		string server = Path.GetTempFileName();
+		T2.Menu(server: server, fbId: "20002", fbName: "Ann Smith");   // a friend wins level 1 and posts it first
+		T2.Go("Play", "Start");
+		Assert.True(T2.Win());
+		T2.Go("Facebook");
+		T2.Menu(server: server);
 		Prime31.Facebook.instance.graphRequest("me/scores", Prime31.HTTPVerb.POST,
 			new System.Collections.Generic.Dictionary<string, object> { { "score", 5000 } }, null);   // the player's best on Facebook
 		T2.Go("Play", "Start");
-		T2.Leader.health = T2.Leader.currentHealth = 1000;
-		Assert.True(T2.Hurry(() => Host.Find("LevelEnd(Clone)") != null, 120) && T2.Ended(0), Host.Show());
+		Assert.True(T2.Win(), Host.Show());
 		Assert.Equal("COMPLETED", T2.End("Heading"));
 		T2.Go("Facebook");
 		Assert.Equal("5000", T2.End("BestScore"));
 		Assert.Equal(5000, PreferenceManager.getBestScore());
-		Assert.Equal(new[] { "Local", "LVL 1" }, T2.Row(0));
+		Assert.Equal(new[] { "Ann", "LVL 1" }, T2.Row(0));
+		Assert.Equal(new[] { "Local", "LVL 1" }, T2.Row(1));
 		Assert.Equal(2, PreferenceManager.getGameLevel());
 		Assert.Contains("Facebook dialog apprequests", T2.Captured(() => T2.Go("InviteFriend")));
 	}

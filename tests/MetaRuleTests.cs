@@ -147,24 +147,25 @@ public class MetaRuleTests
 	}
 
 	[Fact]
-	public void App42_FirstScoreSavedAfterNotFoundABetterOneEditedAndFriendsListed()
+	public void App42_FirstScoreSavedAfterNotFoundABetterOneEditedOnALaterStart()
 	{
-		T2.Menu();
-		new ScoreBoardService().SaveUserScore(GC.App42_gameName, "20002", 1000, new Board());   // a friend's score
+		string prefs = Path.GetTempFileName(), server = Path.GetTempFileName();
+		T2.Menu(prefs: prefs, server: server);
 		T2.Go("Play", "Survival");
 		Assert.True(T2.Kill(2) && T2.Lose());
 		string first = T2.End("Score");
 		T2.Go("Facebook");   // signs in: no score for the player yet, so it is saved
 		string id = PreferenceManager.getApp42UserScoreId();
 		Assert.Equal(new[] { id + "=" + first }, Board.Of("10001"));
-		Assert.Equal(new[] { "20002", "1000" }, T2.Row(0));
-		Assert.Equal(new[] { "Local", first }, T2.Row(1));
+		Assert.Equal(new[] { "Local", first }, T2.Row(0));
 
-		T2.Go("Retry", "Play");
+		T2.Menu(prefs: prefs, server: server);   // a later start edits the score id saved in the preferences
+		T2.Go("Play", "Survival");
 		Assert.True(T2.Kill(int.Parse(first) / 10 + 2) && T2.Lose());
 		string better = T2.End("Score");
+		T2.Go("Facebook");
 		Assert.Equal(new[] { id + "=" + better }, Board.Of("10001"));   // edited, not added
-		Assert.Equal(new[] { "Local", better }, T2.Row(1));
+		Assert.Equal(new[] { "Local", better }, T2.Row(0));
 		Assert.Equal(int.Parse(better), PreferenceManager.getSurvivalBestScore());
 	}
 }

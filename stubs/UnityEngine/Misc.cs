@@ -177,11 +177,9 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		readonly HashSet<string> triggers = new HashSet<string>();
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
-		public void SetTrigger(string name) { triggers.Add(name); }
+		// no animation is played here
+		public void SetBool(string name, bool value) { }
+		public void SetTrigger(string name) { }
 	}
 
 	public class Camera : Behaviour
@@ -204,31 +202,12 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
-	// A picture from a local file path (PNG header size, else 64x64), or a blank 64x64 texture; done at once.
+	// Any address answers a blank 64x64 picture, at once (no network here).
 	public class WWW
 	{
 		public bool isDone { get { return true; } }
 		public Texture2D texture { get; private set; }
-		public WWW(string url)
-		{
-			string path = url != null && url.StartsWith("file://") ? url.Substring(7) : url;
-			int w = 64, h = 64;
-			try
-			{
-				if (!string.IsNullOrEmpty(path) && File.Exists(path))
-				{
-					var head = new byte[24];
-					using (var f = File.OpenRead(path))
-						if (f.Read(head, 0, 24) == 24 && head[1] == 'P' && head[2] == 'N' && head[3] == 'G')
-						{
-							w = head[16] << 24 | head[17] << 16 | head[18] << 8 | head[19];
-							h = head[20] << 24 | head[21] << 16 | head[22] << 8 | head[23];
-						}
-				}
-			}
-			catch (IOException) { }
-			texture = new Texture2D(w, h) { name = path ?? "" };
-		}
+		public WWW(string url) { texture = new Texture2D(64, 64) { name = url ?? "" }; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -12,13 +12,12 @@ namespace UnityEngine
 		internal readonly int id = ++nextId;
 		public bool enabled = true;
 		internal virtual Vector3 BoxSize { get { return Vector3.one; } }
-		internal virtual Vector3 BoxCenter { get { return Vector3.zero; } }
 		public Bounds bounds
 		{
 			get
 			{
 				Vector3 s = transform.lossyScale, size = BoxSize;
-				return new Bounds(transform.position + BoxCenter, new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), size.z * Math.Abs(s.z)));
+				return new Bounds(transform.position, new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), size.z * Math.Abs(s.z)));
 			}
 		}
 	}
@@ -26,9 +25,7 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
-		public Vector3 center;
 		internal override Vector3 BoxSize { get { return size; } }
-		internal override Vector3 BoxCenter { get { return center; } }
 	}
 
 	public class Rigidbody : Component

@@ -93,7 +93,7 @@ public class GameFacebook : MonoBehaviour {
 		List<double> scores = new List<double> ();
 		foreach (Hashtable entry in data) {
 			Hashtable user = (Hashtable)entry ["user"];
-			WWW www = new WWW (Facebook.pictureOf (user ["id"] as string));
+			WWW www = new WWW ("https://graph.facebook.com/" + user ["id"] + "/picture");
 			yield return www;
 			pics.Add (www.texture);
 			names.Add (user ["name"] as string);

@@ -7,8 +7,6 @@ namespace AssemblyCSharp
 {
 	public class App42ScoreSubmitResponse: App42CallBack
 	{
-		private String result=string.Empty;
-
 		public static event Action<App42ScoreSubmitResponse.RESPONSE,string,int> OnSubmitResponse;
 
 		public enum RESPONSE
@@ -22,7 +20,6 @@ namespace AssemblyCSharp
 			if(obj is Game)
 			{
 				Game game = (Game)obj;
-				result=game.ToString();
 				IList<Game.Score> scores = game.GetScoreList();
 				if(OnSubmitResponse != null )
 				{
@@ -33,7 +30,6 @@ namespace AssemblyCSharp
 
 		public void OnException(Exception e)
 		{
-			result = e.ToString();
 			App42Exception ex =(App42Exception)e;
 			UnityEngine.Debug.Log("exception code : " + ex.GetAppErrorCode());
 
@@ -41,11 +37,6 @@ namespace AssemblyCSharp
 			{
 				OnSubmitResponse(RESPONSE.FAILURE,null,ex.GetAppErrorCode());
 			}
-		}
-
-		public String getResult()
-		{
-			return result;	
 		}
 	}
 }
