@@ -142,7 +142,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go?.transform; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public string tag { get { return go.tag; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Collider collider { get { return go.collider; } }
 		public AudioSource audio { get { return go.audio; } }
