@@ -44,8 +44,8 @@ namespace Prime31
 		public static string localUserId = "10001";
 		public static string localUserName = "Local Player";
 		internal static bool sessionOpen;
-		class Account { public string id, name, score; }
-		static readonly List<Account> players = new List<Account>();   // in sign-in order; score "" until one is posted
+		class Account { public string id, name; public long? score; }
+		static readonly List<Account> players = new List<Account>();   // in sign-in order; no score until one is posted
 
 		public static readonly Facebook instance = new Facebook();
 
@@ -54,7 +54,7 @@ namespace Prime31
 		{
 			sessionOpen = false;
 			players.Clear();
-			foreach (string[] f in ServerFile.Read("facebook")) players.Add(new Account { id = f[0], name = f[1], score = f[2] });
+			foreach (string[] f in ServerFile.Read("facebook")) players.Add(new Account { id = f[0], name = f[1], score = f[2] == "" ? (long?)null : long.Parse(f[2]) });
 		}
 
 		internal static void SignIn()
@@ -64,13 +64,13 @@ namespace Prime31
 			Store();
 		}
 
-		static void Store() { ServerFile.Write("facebook", players.ConvertAll(p => new[] { p.id, p.name, p.score })); }
+		static void Store() { ServerFile.Write("facebook", players.ConvertAll(p => new[] { p.id, p.name, p.score.ToString() })); }
 
 		// The account of that id; the local player's takes the name the host gave.
 		static Account Player(string id)
 		{
 			Account a = players.Find(p => p.id == id);
-			if (a == null) players.Add(a = new Account { id = id, name = id, score = "" });
+			if (a == null) players.Add(a = new Account { id = id, name = id });
 			if (id == localUserId) a.name = localUserName;
 			return a;
 		}
@@ -91,7 +91,7 @@ namespace Prime31
 				result = User(id);
 			else if (parts.Length == 2 && parts[1] == "scores" && httpMethod == HTTPVerb.POST && id == localUserId && parameters != null && parameters.ContainsKey("score"))
 			{
-				Player(id).score = Convert.ToInt64(parameters["score"]).ToString();
+				Player(id).score = Convert.ToInt64(parameters["score"]);
 				Store();
 				result = true;
 			}
@@ -99,8 +99,8 @@ namespace Prime31
 			{
 				// "me/scores": the player's own score; any other "<app>/scores": every posted score, highest first
 				ArrayList data = new ArrayList();
-				foreach (Account a in players.Where(p => p.score != "" && (parts[0] != "me" || p.id == localUserId)).OrderByDescending(p => long.Parse(p.score)))
-					data.Add(new Hashtable { { "score", long.Parse(a.score) }, { "user", User(a.id) } });
+				foreach (Account a in players.Where(p => p.score != null && (parts[0] != "me" || p.id == localUserId)).OrderByDescending(p => p.score))
+					data.Add(new Hashtable { { "score", a.score.Value }, { "user", User(a.id) } });
 				result = new Hashtable { { "data", data } };
 			}
 			else

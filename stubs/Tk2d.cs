@@ -12,9 +12,7 @@ public class tk2dUIItem : MonoBehaviour
 	// A press that reached the button (the host decides, as tk2d's raycast would, whether a touch reaches it).
 	public void SimulateClick()
 	{
-		if (OnClick != null)
-			foreach (Action a in OnClick.GetInvocationList())
-				try { a(); } catch (Exception e) { EngineHost.LogException(e, name + ".OnClick"); }
+		EngineHost.Raise(OnClick, name + ".OnClick");
 		if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName))
 			sendMessageTarget.SendMessage(SendMessageOnClickMethodName, SendMessageOptions.DontRequireReceiver);
 	}

@@ -71,9 +71,7 @@ namespace UnityEngine
 			RunAll("Update");
 			StepCoroutines(Coroutine.Wait.Frame);
 			RunTimers();
-			if (Tick != null)
-				foreach (Action a in Tick.GetInvocationList())
-					try { a(); } catch (Exception e) { LogException(e, "EngineHost.Tick"); }
+			Raise(Tick, "EngineHost.Tick");
 			RunAll("LateUpdate");
 			Physics.Step();
 			StepCoroutines(Coroutine.Wait.EndOfFrame);
@@ -201,6 +199,14 @@ namespace UnityEngine
 			}
 			catch (Exception e) { LogException(e, mb.GetType().Name + "." + name); }
 			return true;
+		}
+
+		// Calls each handler in turn; one that throws is logged and the others still run.
+		internal static void Raise(Action handlers, string where)
+		{
+			if (handlers == null) return;
+			foreach (Action a in handlers.GetInvocationList())
+				try { a(); } catch (Exception e) { LogException(e, where); }
 		}
 
 		internal static void LogException(Exception e, string where)
