@@ -39,6 +39,40 @@ public class GameplayRuleTests
 		Assert.Contains("Retry", Host.Pressable());
 	}
 
+	[Fact]
+	public void MinesAndFlame_AnEnemyOnAMineIsCountedAndTheBossKilledByAMineOrTheFlameCompletesTheLevel()
+	{
+		Gp.Level(setup: () => PreferenceManager.setUnitUnlocked(GC.Player.ENGINEER));
+		Gp.Tough(Gp.Leader);
+		UnitScript engineer = Gp.Recruit(5);
+		Gp.Tough(engineer);
+		Gp.Leader.unitCannon.range = engineer.unitCannon.range = 0;
+		Assert.True(Gp.RunUntil(() => Host.Tagged("Mine").Count > 0 && Host.Tagged("enemy").Count > 0, 10));
+		EnemyUnitScript enemy = Host.Tagged("enemy")[0].GetComponent<EnemyUnitScript>();
+		int kills = GC.Enemy_Killed_Count, killed = GC.ENEMIES_KILLED + GC.VEHICLES_KILLED;
+		enemy.transform.position = Host.Tagged("Mine")[0].transform.position;   // it walks onto the mine
+		Host.Run(0.1f);
+		Assert.Equal((kills + 1, killed + 1), (GC.Enemy_Killed_Count, GC.ENEMIES_KILLED + GC.VEHICLES_KILLED));
+		Assert.False(enemy.collider.enabled);
+		BossOneScript boss = Gp.OH.enemySpawner.bossOne;
+		boss.activateBoss();
+		Assert.True(Gp.RunUntil(() => Host.Tagged("Mine").Count > 0, 10));
+		boss.transform.position = Host.Tagged("Mine")[0].transform.position;
+		Assert.True(Gp.RunUntil(() => GC.LevelComplete, 3));
+
+		Gp.Level();
+		Gp.Tough(Gp.Leader);
+		Gp.Leader.unitCannon.range = 0;
+		UnitScript flame = Gp.Recruit(7);
+		Gp.Tough(flame);
+		boss = Gp.OH.enemySpawner.bossOne;
+		boss.activateBoss();
+		boss.coinsOnKill = 7;
+		boss.transform.position = flame.transform.position + new Vector3(100, 0, 0);
+		Assert.True(Gp.RunUntil(() => GC.LevelComplete, 5));
+		Assert.Equal(6, Host.Tagged("coin").Count(c => c.GetComponent<CoinScript>().CoinsValue == 7));   // paid once
+	}
+
 	static GC.Player[] Spawn(int count)
 	{
 		return Enumerable.Range(0, count).Select(i => Gp.OH.unitSpawner.SpawnUnit().GetComponent<UnitBase>().type).ToArray();

@@ -131,6 +131,7 @@ public class GameplayTests
 		Assert.True(Gp.RunUntil(() => Host.Tagged("stray").Count == 1, 10));
 		Assert.Equal(10, GC.Enemy_Killed_Count);
 		GameObject stray = Host.Tagged("stray")[0];
+		Assert.Equal(1, Mathf.Abs(stray.GetComponent<UnitScript>().gunSprite.transform.localScale.y));   // its gun is drawn
 		Assert.Contains(stray.GetComponent<UnitBase>().type, new[] { GC.Player.SNIPER, GC.Player.RIFLE, GC.Player.SHOTGUN });
 		Assert.Single(Host.Tagged("Untagged"), go => go.name == "Indicator(Clone)");
 		Assert.True(Gp.WalkTo(stray));
@@ -143,8 +144,10 @@ public class GameplayTests
 		Gp.Tough(flame);
 		leader.unitCannon.range = recruit.unitCannon.range = 0;
 		Assert.True(Gp.RunUntil(() => Host.Tagged("enemy").Count > 0, 10));
-		GameObject enemy = Host.Tagged("enemy")[0];
-		Assert.True(Gp.RunUntil(() => !enemy.activeInHierarchy, 15));
+		EnemyUnitScript enemy = Host.Tagged("enemy")[0].GetComponent<EnemyUnitScript>();
+		enemy.coinsOnKill = 7;
+		Assert.True(Gp.RunUntil(() => !enemy.gameObject.activeInHierarchy, 15));
+		Assert.Equal(3, Host.Tagged("coin").Count(c => c.GetComponent<CoinScript>().CoinsValue == 7));   // paid once
 	}
 
 	[Fact]

@@ -180,7 +180,7 @@ public class HUDScript : MonoBehaviour {
 		else
 			killCount = GC.Enemy_Killed_Count % GC.Unit_Spawn_Counter;
 
-		float offset = enemyKillBarMaxScale/GC.Unit_Spawn_Counter * killCount;
+		float offset = enemyKillBarMaxScale/(PreferenceManager.getTutorialShown() ? GC.Unit_Spawn_Counter : GC.Tutorial_Spawn_Counter) * killCount;
 		if(offset > enemyKillBarMaxScale ||  offset == 0)
 		{
 			offset = enemyKillBarMaxScale;

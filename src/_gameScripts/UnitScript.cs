@@ -92,7 +92,7 @@ public class UnitScript : UnitBase
     public GameObject gunSprite;
     public GameObject damageSprite;
 
-    private Vector3 baseXScale;
+    private Vector3 baseXScale = Vector3.one;
     private const float BASE_SCALE = 1f;
     private Vector3 gunAnimScale = new Vector3(0.75f,1f,1f);
     public float health           = 20.0f;

@@ -259,7 +259,7 @@ public class UnitSpawnerScript : MonoBehaviour
 
         if (unitObject.GetComponent<UnitBase>().type != GC.Player.MEDICS)
         {
-            var indicatorObj = ObjectPool.Spawn<IndicatorScript>(prefabIndicator, oHandler.currentPlayer.transform.position);
+            var indicatorObj = ObjectPool.Spawn<IndicatorScript>(prefabIndicator, (oHandler.currentPlayer == null ? GameObject.FindGameObjectWithTag("unit") : oHandler.currentPlayer).transform.position);
             indicatorObj.gameObject.transform.parent = transform;
             indicatorObj.onSpawn(unitObject);
         }
@@ -274,6 +274,7 @@ public class UnitSpawnerScript : MonoBehaviour
     public void SpawnUnitFollowing()
     {
         GameObject unitObject = SpawnUnit();
+        if (unitObject != null)
         StartCoroutine(collideUnitWithPlayer(unitObject));
     }
 

@@ -32,7 +32,7 @@ public class TimeTriggerController : MonoBehaviour
 	    }
 
 	    yield return new WaitForSeconds(startDelay);
-		while(true){
+		while(triggerTime.Length > 0){
 			for(int i=0; i<triggerTime.Length;i++){
 				yield return new WaitForSeconds(triggerTime[i]);
                 if (cannon.isTriggerOn)

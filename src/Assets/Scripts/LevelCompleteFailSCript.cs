@@ -423,7 +423,7 @@ public class LevelCompleteFailSCript : MonoBehaviour {
 			{
 				Debug.Log ("saving new score");
 				survivalLeaderBoard.submitUserScore(scoreToSubmit);
-				PreferenceManager.setSurvivalBestScore(scoreToSubmit);
+				PreferenceManager.setSurvivalBestScore(Mathf.Max(scoreToSubmit, PreferenceManager.getSurvivalBestScore()));
 			}
 			else 
 				Debug.Log ("GET FAILURE : " + errorCode);
@@ -479,7 +479,7 @@ public class LevelCompleteFailSCript : MonoBehaviour {
 			while (isLoading)
 				yield return null;
 		}
-		while (!picturesLoaded) {
+		while (!picturesLoaded && fbIds.Count > 0) {
 			yield return null;
 		}
 		LeaderBoardDataLoaded(fbPictures,fbIds,fbScores);
@@ -489,7 +489,7 @@ public class LevelCompleteFailSCript : MonoBehaviour {
 		Utils.logObject(result);
 		Debug.Log (result);
 		Hashtable r = result as Hashtable;
-		string name = r["name"] as string;
+		string name = error == null ? r["name"] as string : fbIds [currentLoadingIndex];
 		Debug.Log ("Facebook user name : " + name);
 		fbIds [currentLoadingIndex] = name;
 		isLoading = false;

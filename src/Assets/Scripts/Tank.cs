@@ -72,6 +72,7 @@ public class Tank : EnemyUnitScript {
 					{
 						StartCoroutine(MoveTank());
 					}
+					if(spriteAnimator != null)
 					spriteAnimator.SetBool("IsWalking",false);
 				}
 				if(gunObject != null)

@@ -134,8 +134,8 @@ public abstract class TouchHandler : MonoBehaviour {
 		{
 			if(touchStarted || touchIsMoving )
 			{
-				ResetAllVarOnTouchEnd();
                 OnTouchEnd(currMousePos, duration, touchType);
+				ResetAllVarOnTouchEnd();
 			}
 		}
 	}

@@ -193,6 +193,9 @@ public class EnemyUnitScript : MonoBehaviour
 			}
 			//if bullet has opened mines
 			if (colObject.gameObject.tag == "Mine") {
+				currentHealth = 0;
+				incrementEnemyKilledCounter ();
+				gameObject.collider.enabled = false;
 				GC.getObjectHandler ().drawCoin (transform.position, coinsOnKill, false);
 				colObject.gameObject.GetComponent<Mine>().isExploded=true;
 				Destroy (colObject.gameObject);
@@ -208,7 +211,7 @@ public class EnemyUnitScript : MonoBehaviour
 				
 				if (currentHealth <= 0) {
 					GC.getObjectHandler ().drawCoin (transform.position, coinsOnKill, false);
-					GC.getObjectHandler ().HUD.updateEnemyKillCount();
+					incrementEnemyKilledCounter ();
 					dyingAnimation ();
 				} 
 			}
@@ -246,14 +249,14 @@ public class EnemyUnitScript : MonoBehaviour
 	protected void UpdateHealthBar ()
 	{		
 		if (greenBar != null) {
-			greenBar.transform.localScale = new Vector3 (currentHealth / health, 1, 1);
+			greenBar.transform.localScale = new Vector3 (Mathf.Max (0, currentHealth) / health, 1, 1);
 		}
 
 	}
 
 	void OnParticleCollision (GameObject col)
 	{
-		if (col.name.Equals ("enemyParticle")) {
+		if (col.name.Equals ("enemyParticle") || currentHealth <= 0) {
 			return;
 		}
 

@@ -233,13 +233,14 @@ public class BossOneScript : MonoBehaviour
 
 			if (colObject.gameObject.tag == "Mine")
 			{
-				currentHealth = currentHealth;
+				currentHealth = 0;
+				GC.ENEMIES_KILLED++;
 				GC.getObjectHandler().drawCoin(transform.position, coinsOnKill, true);
 				colObject.gameObject.GetComponent<Mine>().isExploded = true;
 				Destroy(colObject.gameObject);
 				transform.FindChild("Explosion").gameObject.SetActive(true);
 					pause = true;
-					Invoke("recycle", 0.5f);
+					Invoke("recycle", 0.8f);
 			}
 			
 			if (colObject.gameObject.tag.Equals("Explosion") )
@@ -249,7 +250,7 @@ public class BossOneScript : MonoBehaviour
 				if (currentHealth <= 0f)
 				{
 					GC.getObjectHandler().drawCoin(transform.position, coinsOnKill, true);
-					GC.getObjectHandler().HUD.updateEnemyKillCount();
+					GC.ENEMIES_KILLED++;
 					dyingAnimation();
 				}
 			}
@@ -297,13 +298,13 @@ public class BossOneScript : MonoBehaviour
 	{
 		if (greenBar != null)
 		{
-			greenBar.transform.localScale = new Vector3(currentHealth / health, 1, 1);
+			greenBar.transform.localScale = new Vector3(Mathf.Max(0, currentHealth) / health, 1, 1);
 		}
 	}
 
 	void OnParticleCollision(GameObject col)
 	{
-		if (col.name.Equals("enemyParticle"))
+		if (col.name.Equals("enemyParticle") || currentHealth <= 0f)
 		{
 			return;
 		}
@@ -315,7 +316,11 @@ public class BossOneScript : MonoBehaviour
 			GC.getObjectHandler().drawCoin(transform.position, coinsOnKill, true);
 			transform.FindChild("Explosion").gameObject.SetActive(true);
 			pause = true;
-			Invoke("recycle", 0.5f);
+			Invoke("recycle", 0.8f);
+			GC.Enemy_Killed_Count ++;
+			GC.ENEMIES_KILLED++;
+			GC.getObjectHandler().HUD.updateEnemyKillCount();
+			Invoke("showLevelComplete",0.7f);
 		}
 	}
 	

@@ -67,6 +67,7 @@ public class CoinScript : MonoBehaviour {
 		playAnim();
 		findTarget();
 		timer = 0;
+		ALIVE_TIME = 10;
 		if(!PreferenceManager.getTutorialShown())
 		{
 			ALIVE_TIME = 600;

@@ -130,6 +130,8 @@ public class App42Leaderboard : MonoBehaviour
 	
 	void onGetUsername (string error, object result)
 	{
+		if (error != null)
+			return;
 		
 		
 		Prime31.Utils.logObject (result);
