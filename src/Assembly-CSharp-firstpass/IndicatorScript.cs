@@ -81,7 +81,7 @@ public class IndicatorScript : MonoBehaviour {
 			Vector3 direction = tPos - camPos;
 			
 			float targetAngle = UtilMethods.getAngle(camPos, tPos);
-			sprite.transform.localRotation = Quaternion.Euler(0, 0, (targetAngle * 57.29578f) - 90);
+			sprite.transform.localRotation = Quaternion.Euler(0, 0, (targetAngle * Mathf.Rad2Deg) - 90);
 
 			if(Vector3.Distance(camPos, tPos) < HIDE_DISTANCE) {
 				if(targetUnit.GetComponent<UnitScript>().isFollowing) {

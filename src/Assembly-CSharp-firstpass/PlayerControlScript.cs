@@ -70,7 +70,7 @@ public class PlayerControlScript : TouchHandler {
 		float mXDiff = posVect.x - MovementJs.JSK_DefaultPosition.x;
 		float mYDiff = posVect.y - MovementJs.JSK_DefaultPosition.y;
 		
-		currentAngle = Mathf.Atan2(mYDiff, mXDiff) * 57.29578f * 0.017453292f;
+		currentAngle = Mathf.Atan2(mYDiff, mXDiff) * Mathf.Rad2Deg * Mathf.Deg2Rad;
 		
 		
 		compX = Mathf.Cos(currentAngle) * playerSpeed * Time.deltaTime;
@@ -85,7 +85,7 @@ public class PlayerControlScript : TouchHandler {
 		float rXDiff = posVect.x - RotationJs.JSK_DefaultPosition.x;
 		float rYDiff = posVect.y - RotationJs.JSK_DefaultPosition.y;
 		
-		currentAngle = Mathf.Atan2(rYDiff, rXDiff) * 57.29578f;
+		currentAngle = Mathf.Atan2(rYDiff, rXDiff) * Mathf.Rad2Deg;
 		
 		
 		newAngle = currentAngle - prevAngle;

@@ -29,11 +29,11 @@ public class AdrenalineManager : MonoBehaviour
         if (AdrenalineManager.isInGameplay)
         {
             this.secondsPlayed += Time.deltaTime;
-            if (this.secondsPlayed > 600f)
+            if (this.secondsPlayed > maxSeconds)
             {
-                this.secondsPlayed = 600f;
+                this.secondsPlayed = maxSeconds;
             }
-            AdrenalineManager.adrenalineValue = this.secondsPlayed / 600f;
+            AdrenalineManager.adrenalineValue = this.secondsPlayed / maxSeconds;
         }
     }
 
@@ -46,23 +46,23 @@ public class AdrenalineManager : MonoBehaviour
             return;
         }
         AdrenalineManager.adrenalineValuePreviousSession = PreferenceManager.getAdrenalineValue();
-        this.secondsPlayed = 600f * AdrenalineManager.adrenalineValuePreviousSession;
+        this.secondsPlayed = maxSeconds * AdrenalineManager.adrenalineValuePreviousSession;
         DateTime gameCloseTime = PreferenceManager.getGameCloseTime();
         if (gameCloseTime != DateTime.MinValue)
         {
-            this.secondsPlayed -= (float)(DateTime.Now - gameCloseTime).TotalSeconds / 1800f * 600f;
+            this.secondsPlayed -= (float)(DateTime.Now - gameCloseTime).TotalSeconds / maxIdleSeconds * maxSeconds;
         }
         if (this.secondsPlayed < 0f)
         {
             this.secondsPlayed = 0f;
         }
-        AdrenalineManager.adrenalineValue = this.secondsPlayed / 600f;
+        AdrenalineManager.adrenalineValue = this.secondsPlayed / maxSeconds;
     }
 
     private void FillAdrenaline()
     {
-        this.secondsPlayed = 600f;
-        AdrenalineManager.adrenalineValue = this.secondsPlayed / 600f;
+        this.secondsPlayed = maxSeconds;
+        AdrenalineManager.adrenalineValue = this.secondsPlayed / maxSeconds;
         PreferenceManager.setAdrenalineValue(AdrenalineManager.adrenalineValue);
     }
 

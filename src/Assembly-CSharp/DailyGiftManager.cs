@@ -15,15 +15,15 @@ public class DailyGiftManager : MonoBehaviour
 
     public static bool ShouldGiveGifts()
     {
-        return (DateTime.Now - DailyGiftManager.caschedLastGiftTime).TotalSeconds > 7200.0;
+        return (DateTime.Now - DailyGiftManager.caschedLastGiftTime).TotalSeconds > DailyGiftManager.intervalBetweenGiftsInSeconds;
     }
 
     public static double TimeTillNextGift()
     {
-        double num = 7200.0 - (DateTime.Now - DailyGiftManager.caschedLastGiftTime).TotalSeconds;
-        if (num > 0.0)
+        double secondsLeft = DailyGiftManager.intervalBetweenGiftsInSeconds - (DateTime.Now - DailyGiftManager.caschedLastGiftTime).TotalSeconds;
+        if (secondsLeft > 0.0)
         {
-            return num;
+            return secondsLeft;
         }
         return 0.0;
     }

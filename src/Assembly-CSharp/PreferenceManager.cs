@@ -5,12 +5,12 @@ public class PreferenceManager
 {
     public static int getCoins()
     {
-        return PlayerPrefs.GetInt("coins", 4000);
+        return PlayerPrefs.GetInt(K_COINS, STARTING_COINS);
     }
 
     public static void addCoins(int coins)
     {
-        PlayerPrefs.SetInt("coins", PreferenceManager.getCoins() + coins);
+        PlayerPrefs.SetInt(K_COINS, PreferenceManager.getCoins() + coins);
     }
 
     public static bool getUnitUnlocked(GC.Player id)
@@ -19,188 +19,188 @@ public class PreferenceManager
         {
             return true;
         }
-        return PlayerPrefs.GetInt("playerUnitUnlocked" + id.ToString(), 0) == 1;
+        return PlayerPrefs.GetInt(P_UNIT_UNLOCKED + id.ToString(), 0) == 1;
     }
 
     public static void setUnitUnlocked(GC.Player id)
     {
-        PlayerPrefs.SetInt("playerUnitUnlocked" + id.ToString(), 1);
+        PlayerPrefs.SetInt(P_UNIT_UNLOCKED + id.ToString(), 1);
     }
 
     public static bool getTutorialShown()
     {
-        return PlayerPrefs.GetInt("tutorial", 0) == 1;
+        return PlayerPrefs.GetInt(TUTORIAL, 0) == 1;
     }
 
     public static void setTutorialShown()
     {
-        PlayerPrefs.SetInt("tutorial", 1);
+        PlayerPrefs.SetInt(TUTORIAL, 1);
     }
 
     public static bool getStoreTutorialShown()
     {
-        return PlayerPrefs.GetInt("store_tutorial", 0) == 1;
+        return PlayerPrefs.GetInt(STORE_TUTORIAL, 0) == 1;
     }
 
     public static void setStoreTutorialShown()
     {
-        PlayerPrefs.SetInt("store_tutorial", 1);
+        PlayerPrefs.SetInt(STORE_TUTORIAL, 1);
     }
 
     public static bool getSoundStatus()
     {
-        return PlayerPrefs.GetInt("sound", 1) == 1;
+        return PlayerPrefs.GetInt(SOUND, 1) == 1;
     }
 
     public static void setSoundStatus(bool flag)
     {
-        PlayerPrefs.SetInt("sound", (!flag) ? 0 : 1);
+        PlayerPrefs.SetInt(SOUND, (!flag) ? 0 : 1);
     }
 
     public static int getBestScore()
     {
-        return PlayerPrefs.GetInt("score", 0);
+        return PlayerPrefs.GetInt(SCORE, 0);
     }
 
     public static void setBestScore(int score)
     {
-        PlayerPrefs.SetInt("score", score);
+        PlayerPrefs.SetInt(SCORE, score);
     }
 
     public static int getSurvivalBestScore()
     {
-        return PlayerPrefs.GetInt("SURVIVAL_MOD_BEST_SCORE", 0);
+        return PlayerPrefs.GetInt(SURVIVAL_MOD_BEST_SCORE, 0);
     }
 
     public static void setSurvivalBestScore(int score)
     {
-        PlayerPrefs.SetInt("SURVIVAL_MOD_BEST_SCORE", score);
+        PlayerPrefs.SetInt(SURVIVAL_MOD_BEST_SCORE, score);
     }
 
     public static int getGameLevel()
     {
-        return PlayerPrefs.GetInt("GAME_LEVEL", 1);
+        return PlayerPrefs.GetInt(GAME_LEVEL, 1);
     }
 
     public static void setGameLevel(int level)
     {
-        PlayerPrefs.SetInt("GAME_LEVEL", level);
+        PlayerPrefs.SetInt(GAME_LEVEL, level);
     }
 
     public static void incrementGameLevel()
     {
-        PlayerPrefs.SetInt("GAME_LEVEL", PreferenceManager.getGameLevel() + 1);
+        PlayerPrefs.SetInt(GAME_LEVEL, PreferenceManager.getGameLevel() + 1);
     }
 
     public static int getAirstrikeCount()
     {
-        return PlayerPrefs.GetInt("airstrike", 5);
+        return PlayerPrefs.GetInt(K_AIRSTRIKE, STARTING_AIRSTRIKES);
     }
 
     public static void addAirstrike(int count)
     {
-        PlayerPrefs.SetInt("airstrike", PreferenceManager.getAirstrikeCount() + count);
+        PlayerPrefs.SetInt(K_AIRSTRIKE, PreferenceManager.getAirstrikeCount() + count);
     }
 
     public static void reduceAirstrike()
     {
-        PlayerPrefs.SetInt("airstrike", PreferenceManager.getAirstrikeCount() - 1);
+        PlayerPrefs.SetInt(K_AIRSTRIKE, PreferenceManager.getAirstrikeCount() - 1);
     }
 
     public static void addMedicSupport()
     {
-        PlayerPrefs.SetInt("medicSupport", PreferenceManager.getMedicSupport() + 1);
+        PlayerPrefs.SetInt(MEDIC_SUPPORT, PreferenceManager.getMedicSupport() + 1);
     }
 
     public static void subMedicSupport()
     {
-        PlayerPrefs.SetInt("medicSupport", PreferenceManager.getMedicSupport() - 1);
+        PlayerPrefs.SetInt(MEDIC_SUPPORT, PreferenceManager.getMedicSupport() - 1);
     }
 
     public static int getMedicSupport()
     {
-        return PlayerPrefs.GetInt("medicSupport", 6);
+        return PlayerPrefs.GetInt(MEDIC_SUPPORT, STARTING_MEDIC_SUPPORT);
     }
 
     public static void IncrementMegnitValue()
     {
-        PlayerPrefs.SetInt("megnit", PreferenceManager.getMegnitValue() + 1);
+        PlayerPrefs.SetInt(MEGNIT, PreferenceManager.getMegnitValue() + 1);
     }
 
     public static int getMegnitValue()
     {
-        Debug.Log(" ......... " + PlayerPrefs.GetInt("megnit", 0));
-        return PlayerPrefs.GetInt("megnit", 0);
+        Debug.Log(" ......... " + PlayerPrefs.GetInt(MEGNIT, DEFAULT_MEGNIT));
+        return PlayerPrefs.GetInt(MEGNIT, DEFAULT_MEGNIT);
     }
 
     public static void addSquadSpeed(int speedBoost)
     {
-        PlayerPrefs.SetInt("squadeSpeed", PreferenceManager.getSquadSpeed() + speedBoost);
+        PlayerPrefs.SetInt(SQUAD_SPEED, PreferenceManager.getSquadSpeed() + speedBoost);
     }
 
     public static int getSquadSpeed()
     {
-        return PlayerPrefs.GetInt("squadeSpeed", 0);
+        return PlayerPrefs.GetInt(SQUAD_SPEED, DEFAULT_SQUADE_SPEED);
     }
 
     public static void addSquadSpread(int squadeSpread)
     {
-        PlayerPrefs.SetInt("squadeSpread", PreferenceManager.getSquadSpread() + squadeSpread);
+        PlayerPrefs.SetInt(SQUAD_SPREAD, PreferenceManager.getSquadSpread() + squadeSpread);
     }
 
     public static int getSquadSpread()
     {
-        return PlayerPrefs.GetInt("squadeSpread", 0);
+        return PlayerPrefs.GetInt(SQUAD_SPREAD, DEFAULT_SQUADE_SPREAD);
     }
 
     public static int getUnitLevel(GC.Player id, GC.PlayerUpgrade upgradeAttribute)
     {
-        return PlayerPrefs.GetInt("playerUnitlevel" + id.ToString() + "_" + upgradeAttribute.ToString(), 0);
+        return PlayerPrefs.GetInt(P_UNIT_LEVEL + id.ToString() + "_" + upgradeAttribute.ToString(), 0);
     }
 
     public static void setUnitLevel(GC.Player id, GC.PlayerUpgrade upgradeAttribute, int level)
     {
-        PlayerPrefs.SetInt("playerUnitlevel" + id.ToString() + "_" + upgradeAttribute.ToString(), level);
+        PlayerPrefs.SetInt(P_UNIT_LEVEL + id.ToString() + "_" + upgradeAttribute.ToString(), level);
     }
 
     public static void setGameCloseTime()
     {
-        PlayerPrefs.SetString("gameclosetime", DateTime.Now.ToString());
+        PlayerPrefs.SetString(GAME_CLOSE_TIME, DateTime.Now.ToString());
     }
 
     public static DateTime getGameCloseTime()
     {
-        string @string = PlayerPrefs.GetString("gameclosetime", string.Empty);
-        if (@string == string.Empty)
+        string savedTime = PlayerPrefs.GetString(GAME_CLOSE_TIME, string.Empty);
+        if (savedTime == string.Empty)
         {
             return DateTime.MinValue;
         }
-        return DateTime.Parse(@string);
+        return DateTime.Parse(savedTime);
     }
 
     public static void setGameGiftTime()
     {
-        PlayerPrefs.SetString("gamestarttime", DateTime.Now.ToString());
+        PlayerPrefs.SetString(GAME_GIFT_TIME, DateTime.Now.ToString());
     }
 
     public static DateTime getGameGiftTime()
     {
-        string @string = PlayerPrefs.GetString("gamestarttime", string.Empty);
-        if (@string == string.Empty)
+        string savedTime = PlayerPrefs.GetString(GAME_GIFT_TIME, string.Empty);
+        if (savedTime == string.Empty)
         {
             return DateTime.MinValue;
         }
-        return DateTime.Parse(@string);
+        return DateTime.Parse(savedTime);
     }
 
     public static void setAdrenalineValue(float value)
     {
-        PlayerPrefs.SetFloat("adrenalineValue", value);
+        PlayerPrefs.SetFloat(ADRENALINE_VALUE_TAG, value);
     }
 
     public static float getAdrenalineValue()
     {
-        return PlayerPrefs.GetFloat("adrenalineValue", 0f);
+        return PlayerPrefs.GetFloat(ADRENALINE_VALUE_TAG, 0f);
     }
 
     public static void SaveIsAdsRemoved()
@@ -215,12 +215,12 @@ public class PreferenceManager
 
     public static string getApp42UserScoreId()
     {
-        return PlayerPrefs.GetString("ScoreId", "none");
+        return PlayerPrefs.GetString(APP42_USER_SCORE_ID, "none");
     }
 
     public static void setApp42UserScoreId(string userId)
     {
-        PlayerPrefs.SetString("ScoreId", userId);
+        PlayerPrefs.SetString(APP42_USER_SCORE_ID, userId);
     }
 
     private const string K_COINS = "coins";

@@ -22,7 +22,7 @@ public class CircularTimerScript : MonoBehaviour {
 
 	void Start () {
 		Boxes = new List<GameObject>();
-		segmentTime = (time-1)/24f;
+		segmentTime = (time-1)/totalBars;
 		foreach( Transform t in transform){
 			Boxes.Add(t.gameObject);
 		}
