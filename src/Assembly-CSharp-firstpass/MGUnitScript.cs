@@ -19,7 +19,6 @@ public class MGUnitScript : UnitScript {
 	public void getUpgradedAttributeValue(GC.Player playerType, GC.PlayerUpgrade playerAttribute)
 	{
 		int currentLevel = PreferenceManager.getUnitLevel(playerType, playerAttribute);
-		float stepValue = 0;
 		switch(playerAttribute)
 		{
 		case GC.PlayerUpgrade.HEALTH:

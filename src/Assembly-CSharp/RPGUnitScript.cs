@@ -17,17 +17,16 @@ public class RPGUnitScript : UnitScript
     public void getUpgradedAttributeValue(GC.Player playerType, GC.PlayerUpgrade playerAttribute)
     {
         int unitLevel = PreferenceManager.getUnitLevel(playerType, playerAttribute);
-        float num = 0f;
         switch (playerAttribute)
         {
             case GC.PlayerUpgrade.HEALTH:
-                this.currentHealth = (this.health = this.health + GC.PlayerUpgradeConst.STEP_HEALTH * (float)unitLevel);
+                this.currentHealth = (this.health = this.health + GC.PlayerUpgradeConst.STEP_HEALTH * unitLevel);
                 return;
             case GC.PlayerUpgrade.PRECISION:
-                this.unitCannon.bulletSpeed = this.unitCannon.bulletSpeed + this.STEP_BULLET_SPEED * (float)unitLevel;
+                this.unitCannon.bulletSpeed = this.unitCannon.bulletSpeed + this.STEP_BULLET_SPEED * unitLevel;
                 return;
             case GC.PlayerUpgrade.RATE_OF_FIRE:
-                this.unitCannon.rateOfFire = this.unitCannon.rateOfFire + GC.PlayerUpgradeConst.STEP_RATE_OF_FIRE * (float)unitLevel;
+                this.unitCannon.rateOfFire = this.unitCannon.rateOfFire + GC.PlayerUpgradeConst.STEP_RATE_OF_FIRE * unitLevel;
                 return;
         }
     }

@@ -17,23 +17,22 @@ public class RifleUnitScript : UnitScript
     public void getUpgradedAttributeValue(GC.Player playerType, GC.PlayerUpgrade playerAttribute)
     {
         int unitLevel = PreferenceManager.getUnitLevel(playerType, playerAttribute);
-        float num = 0f;
         switch (playerAttribute)
         {
             case GC.PlayerUpgrade.HEALTH:
-                this.currentHealth = (this.health = this.health + GC.PlayerUpgradeConst.STEP_HEALTH * (float)unitLevel);
+                this.currentHealth = (this.health = this.health + GC.PlayerUpgradeConst.STEP_HEALTH * unitLevel);
                 break;
             case GC.PlayerUpgrade.ATTACK:
-                this.unitCannon.damage = this.unitCannon.damage + GC.PlayerUpgradeConst.STEP_ATTACK * (float)unitLevel;
+                this.unitCannon.damage = this.unitCannon.damage + GC.PlayerUpgradeConst.STEP_ATTACK * unitLevel;
                 break;
             case GC.PlayerUpgrade.BULLET_SPEED:
-                this.unitCannon.bulletSpeed = this.unitCannon.bulletSpeed + GC.PlayerUpgradeConst.STEP_BULLET_SPEED * (float)unitLevel;
+                this.unitCannon.bulletSpeed = this.unitCannon.bulletSpeed + GC.PlayerUpgradeConst.STEP_BULLET_SPEED * unitLevel;
                 break;
             case GC.PlayerUpgrade.RATE_OF_FIRE:
-                this.unitCannon.rateOfFire = this.unitCannon.rateOfFire + GC.PlayerUpgradeConst.STEP_RATE_OF_FIRE * (float)unitLevel;
+                this.unitCannon.rateOfFire = this.unitCannon.rateOfFire + GC.PlayerUpgradeConst.STEP_RATE_OF_FIRE * unitLevel;
                 break;
             case GC.PlayerUpgrade.RANGE:
-                this.unitCannon.range = this.unitCannon.range + GC.PlayerUpgradeConst.STEP_RANGE * (float)unitLevel;
+                this.unitCannon.range = this.unitCannon.range + GC.PlayerUpgradeConst.STEP_RANGE * unitLevel;
                 return;
             default:
                 return;

@@ -24,7 +24,6 @@ public class ShotgunUnitScrpt : UnitScript {
 	
 	public void getUpgradedAttributeValue( GC.Player playerType ,GC.PlayerUpgrade playerAttribute) {
 		int attributeLevel = PreferenceManager.getUnitLevel(playerType, playerAttribute);
-		float initialValue = 0;
 		switch (playerAttribute) {
 		case GC.PlayerUpgrade.HEALTH:
 			currentHealth = health += GC.PlayerUpgradeConst.STEP_HEALTH * attributeLevel;

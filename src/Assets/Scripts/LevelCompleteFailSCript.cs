@@ -46,12 +46,12 @@ public class LevelCompleteFailSCript : MonoBehaviour {
 		LeanTween.scale (this.gameObject, new Vector3 (1f, 1f, 1f), 0.25f).setEase (LeanTweenType.easeInBounce).setOnComplete(OnTweenTwoComplete);
 	}
 	void OnTweenTwoComplete(){
-		float ti = 0.25f;
-		tweenButton(Retry.gameObject,ti,0.05f);
-		tweenButton(Next.gameObject,ti,0.10f);
-		tweenButton(InviteFriend.gameObject,ti,0.15f);
-		tweenButton(backBtn.gameObject,ti,0.20f);
-		tweenButton(FaceBookButton.gameObject,ti,0.25f);
+		float tweenTime = 0.25f;
+		tweenButton(Retry.gameObject,tweenTime,0.05f);
+		tweenButton(Next.gameObject,tweenTime,0.10f);
+		tweenButton(InviteFriend.gameObject,tweenTime,0.15f);
+		tweenButton(backBtn.gameObject,tweenTime,0.20f);
+		tweenButton(FaceBookButton.gameObject,tweenTime,0.25f);
 	}
 	void tweenButton(GameObject btn,float time,float delay){
 		LeanTween.scale (btn, Vector3.one, time).setDelay (delay).setEase (LeanTweenType.easeInCubic);
@@ -72,16 +72,16 @@ public class LevelCompleteFailSCript : MonoBehaviour {
 			
 			if(i < 10)
 			{
-				GameObject leaderbboardItem = LeaderboardPanelRecords[i];
-				leaderbboardItem.SetActive(true);
-				leaderbboardItem.transform.parent = ScrollContent;
+				GameObject leaderboardItem = LeaderboardPanelRecords[i];
+				leaderboardItem.SetActive(true);
+				leaderboardItem.transform.parent = ScrollContent;
 				
-				leaderbboardItem.transform.FindChild("Name").gameObject.GetComponent<tk2dTextMesh>().text
+				leaderboardItem.transform.FindChild("Name").gameObject.GetComponent<tk2dTextMesh>().text
 					 = "Test";
-				leaderbboardItem.transform.FindChild("Score").gameObject.GetComponent<tk2dTextMesh>().text
+				leaderboardItem.transform.FindChild("Score").gameObject.GetComponent<tk2dTextMesh>().text
 					 = "1234";
 				
-				tk2dSprite placeholder = leaderbboardItem.transform.FindChild("Sprite").gameObject.GetComponent<tk2dSprite>();
+				tk2dSprite placeholder = leaderboardItem.transform.FindChild("Sprite").gameObject.GetComponent<tk2dSprite>();
 				Bounds prevBounds = placeholder.GetBounds();
 				float prevWidth = prevBounds.size.x;
 				float prevHeight = prevBounds.size.y;
@@ -297,26 +297,26 @@ public class LevelCompleteFailSCript : MonoBehaviour {
 		{
 			if(i < 10)
 			{
-				GameObject leaderbboardItem = LeaderboardPanelRecords[i];
-				leaderbboardItem.SetActive(true);
-				leaderbboardItem.transform.parent = ScrollContent;
+				GameObject leaderboardItem = LeaderboardPanelRecords[i];
+				leaderboardItem.SetActive(true);
+				leaderboardItem.transform.parent = ScrollContent;
 				print ("Name: " + names[i] + "   Score: " + scores[i]);
 				if(names[i].Contains(" "))
 					names[i] = names[i].Split(' ')[0];
-				leaderbboardItem.transform.FindChild("Name").gameObject.GetComponent<tk2dTextMesh>().text
+				leaderboardItem.transform.FindChild("Name").gameObject.GetComponent<tk2dTextMesh>().text
 					 = names[i];
-				leaderbboardItem.transform.FindChild("Score").gameObject.GetComponent<tk2dTextMesh>().text
+				leaderboardItem.transform.FindChild("Score").gameObject.GetComponent<tk2dTextMesh>().text
 					 = (GC.isSurvivalMod ? string.Empty : "LVL ") + scores[i].ToString();
 				
-				tk2dSprite placeholder = leaderbboardItem.transform.FindChild("Sprite").gameObject.GetComponent<tk2dSprite>();
+				tk2dSprite placeholder = leaderboardItem.transform.FindChild("Sprite").gameObject.GetComponent<tk2dSprite>();
 				Bounds prevBounds = placeholder.GetBounds();
 				float prevWidth = prevBounds.size.x;
 				float prevHeight = prevBounds.size.y;
 				
 
 				GameObject avatar = tk2dSprite.CreateFromTexture(pics[i],tk2dSpriteCollectionSize.PixelsPerMeter(1),
-				                                               new Rect((float)0, (float)0, (float)pics[i].width,
-				         (float)pics[i].height), new Vector2(0, 0f)) ;
+				                                               new Rect(0, 0, pics[i].width,
+				         pics[i].height), new Vector2(0, 0f)) ;
 				avatar.transform.position = placeholder.transform.position;
 				Bounds bounds = avatar.GetComponent<tk2dSprite>().GetBounds();
 				
@@ -334,7 +334,6 @@ public class LevelCompleteFailSCript : MonoBehaviour {
 				break;
 		}
 
-		int count = i;
 		tk2dUIScrollableArea ScrollView = LeaderboardPanel.GetComponent<tk2dUIScrollableArea>();
 		ScrollView.ContentLength = ScrollView.MeasureContentLength();
 	}

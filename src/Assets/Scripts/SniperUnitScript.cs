@@ -18,8 +18,6 @@ public class SniperUnitScript : UnitScript
 	{
 		int level = PreferenceManager.getUnitLevel(playerType, playerAttribute);
 
-		float value = 0;
-		
 		switch(playerAttribute) 
 		{
 			case GC.PlayerUpgrade.HEALTH :

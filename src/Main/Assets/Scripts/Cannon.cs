@@ -332,7 +332,6 @@ public class Cannon : MonoBehaviour
 		{
 			return;
 		}
-		int velocity = 300;
 		GameObject bomb1 = (GameObject)GameObject.Instantiate (bomb, gameObject.transform.position, gameObject.transform.rotation);
 		
 		iTween.MoveTo(bomb1, iTween.Hash("position", leader.transform.position, "easeType", iTween.EaseType.easeInCirc));
