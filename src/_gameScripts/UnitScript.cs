@@ -350,10 +350,10 @@ public class UnitScript : UnitBase
                 var suis = GC.getObjectHandler().SuiList;
                 if (suis.Count == 0)
                 {
-                    GameObject butson = GC.getObjectHandler().ButtonSuicider;
-                     if (butson.activeSelf == false)
+                    GameObject suiciderButton = GC.getObjectHandler().ButtonSuicider;
+                     if (suiciderButton.activeSelf == false)
                     {
-                        butson.SetActive(true);
+                        suiciderButton.SetActive(true);
                     }
                 }
                 suis.Add(obj.GetComponent<SuiciderUnitScript>());

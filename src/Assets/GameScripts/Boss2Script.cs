@@ -4,7 +4,7 @@ using System.Collections;
 public class Boss2Script : EnemyGrenadier
 {
 
-	Vector3 targetTranform;
+	Vector3 targetPosition;
 	public float TimeWaitToMove;
 	private bool waitAndFire = false;
 
@@ -32,9 +32,9 @@ public class Boss2Script : EnemyGrenadier
 			}
 
 			if (target != null) {
-				if (Vector3.Distance (transform.position, targetTranform) > STOP_FOLLOW_DISTANCE) {
+				if (Vector3.Distance (transform.position, targetPosition) > STOP_FOLLOW_DISTANCE) {
 					Vector3 pos = transform.position;
-					Vector3 velocity = (targetTranform - pos);
+					Vector3 velocity = (targetPosition - pos);
 					velocity.z = 0;
 					velocity.Normalize ();
 					velocity *= FOLLOW_SPEED;
@@ -87,7 +87,7 @@ public class Boss2Script : EnemyGrenadier
 
 			float randmXOffSet = randomH > 16 ? 300 : -300;
 			float randmYOffSet = randomY > 16 ? 300 : -300;
-			targetTranform = new Vector3 (target.transform.position.x + randmXOffSet, target.transform.position.y + randmYOffSet, target.transform.position.z);
+			targetPosition = new Vector3 (target.transform.position.x + randmXOffSet, target.transform.position.y + randmYOffSet, target.transform.position.z);
 			waitAndFire = false;
 		}
 	}

@@ -257,12 +257,12 @@ public class TutorialScript : MonoBehaviour
 	}
 
 	private void reduceHealth(){
-		GameObject[] ul = GameObject.FindGameObjectsWithTag("unit");
+		GameObject[] units = GameObject.FindGameObjectsWithTag("unit");
 
-		foreach(GameObject g in ul){
-			UnitScript us = g.GetComponent<UnitScript>();
-			us.currentHealth = us.currentHealth/2;
-			us.UpdateHealthBar();
+		foreach(GameObject g in units){
+			UnitScript unit = g.GetComponent<UnitScript>();
+			unit.currentHealth = unit.currentHealth/2;
+			unit.UpdateHealthBar();
 		}
 	}
 }

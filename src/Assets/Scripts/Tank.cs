@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class Tank : EnemyUnitScript {
 
-	Vector3 targetTranform= new Vector3();
+	Vector3 targetPosition= new Vector3();
 	public float TimeWaitToMove = 0;
 	bool waitAndFire = false;
 	public GameObject explosionSprite;
@@ -34,10 +34,10 @@ public class Tank : EnemyUnitScript {
 
 			if(target != null)
 			{
-				if(Vector3.Distance(transform.position,targetTranform) > STOP_FOLLOW_DISTANCE)
+				if(Vector3.Distance(transform.position,targetPosition) > STOP_FOLLOW_DISTANCE)
 				{
 					Vector3 currentPosition = transform.position;
-					Vector3 moveDirection = targetTranform - currentPosition;
+					Vector3 moveDirection = targetPosition - currentPosition;
 					moveDirection.z = 0;
 					moveDirection.Normalize();
 					
@@ -81,7 +81,7 @@ public class Tank : EnemyUnitScript {
 					{
 						if(transform.transform.localEulerAngles.y == 0)
 						{
-							gunObject.transform.localRotation = Quaternion.Lerp( gunObject.transform.localRotation, Quaternion.Euler(0, 0, 57.29578f * (UtilMethods.getAngle(new Vector2(target.transform.position.x,target.transform.position.y), new Vector2(transform.position.x , transform.position.y))) - 270), Time.deltaTime * gunRotationSpeed);		
+							gunObject.transform.localRotation = Quaternion.Lerp( gunObject.transform.localRotation, Quaternion.Euler(0, 0, Mathf.Rad2Deg * (UtilMethods.getAngle(new Vector2(target.transform.position.x,target.transform.position.y), new Vector2(transform.position.x , transform.position.y))) - 270), Time.deltaTime * gunRotationSpeed);		
 						}else{
 							gunObject.transform.localRotation = Quaternion.Lerp( gunObject.transform.localRotation, Quaternion.Euler(0, 0, 180 - 57.29578f * (UtilMethods.getAngle(new Vector2(target.transform.position.x,target.transform.position.y), new Vector2(transform.position.x , transform.position.y))) - 270), Time.deltaTime * gunRotationSpeed);		
 						}
@@ -93,7 +93,7 @@ public class Tank : EnemyUnitScript {
 						}
 						else
 						{
-							gunObject.transform.localRotation = Quaternion.Lerp( gunObject.transform.localRotation, Quaternion.Euler(0, 0, 57.29578f * (UtilMethods.getAngle(new Vector2(target.transform.position.x,target.transform.position.y), new Vector2(transform.position.x , transform.position.y))) - 270), Time.deltaTime * gunRotationSpeed);		
+							gunObject.transform.localRotation = Quaternion.Lerp( gunObject.transform.localRotation, Quaternion.Euler(0, 0, Mathf.Rad2Deg * (UtilMethods.getAngle(new Vector2(target.transform.position.x,target.transform.position.y), new Vector2(transform.position.x , transform.position.y))) - 270), Time.deltaTime * gunRotationSpeed);		
 						}
 					}
 				}
@@ -113,7 +113,7 @@ public class Tank : EnemyUnitScript {
 			float randmXOffSet = (randomH > 16)?300:-300;
 			float randmYOffSet = (randomY > 16? 300:-300);
 			if(target != null)
-			targetTranform = new Vector3(target.transform.position.x + randmXOffSet, target.transform.position.y + randmYOffSet, target.transform.position.z);
+			targetPosition = new Vector3(target.transform.position.x + randmXOffSet, target.transform.position.y + randmYOffSet, target.transform.position.z);
 			
 			
 			waitAndFire = false;

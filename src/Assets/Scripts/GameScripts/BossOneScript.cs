@@ -46,7 +46,7 @@ public class BossOneScript : MonoBehaviour
 	public int PerLevelProbabilityIncrement;
 
 	private float currentHealth = 20f;
-	private Vector3 targetTranform;
+	private Vector3 targetPosition;
 	public float TimeWaitToMove;
 	private bool waitAndFire;
 
@@ -189,10 +189,10 @@ public class BossOneScript : MonoBehaviour
 		
 	public void findTarget()
 	{
-		GameObject[] zombies = GameObject.FindGameObjectsWithTag("unit");
-		if (zombies.Length > 0)
+		GameObject[] units = GameObject.FindGameObjectsWithTag("unit");
+		if (units.Length > 0)
 		{
-			target = zombies[Random.Range(0, zombies.Length)];
+			target = units[Random.Range(0, units.Length)];
 		}	
 		StartCoroutine(MoveTank());
 	}
@@ -422,7 +422,7 @@ public class BossOneScript : MonoBehaviour
 			float randmXOffSet = (randomH > 16) ? 300 : -300;
 			float randmYOffSet = (randomY > 16)? 300: -300;
 
-			targetTranform = new Vector3(target.transform.position.x +randmXOffSet, target.transform.position.y + randmYOffSet, target.transform.position.z);
+			targetPosition = new Vector3(target.transform.position.x +randmXOffSet, target.transform.position.y + randmYOffSet, target.transform.position.z);
 			waitAndFire = false;
 		}
 	}
@@ -439,10 +439,10 @@ public class BossOneScript : MonoBehaviour
 			if (target != null)
 			{
 				
-				if (Vector3.Distance(transform.position, targetTranform) > STOP_FOLLOW_DISTANCE)
+				if (Vector3.Distance(transform.position, targetPosition) > STOP_FOLLOW_DISTANCE)
 				{
 					Vector3 start = transform.position;
-					Vector3 diff = targetTranform - start;
+					Vector3 diff = targetPosition - start;
 					diff.z = 0;
 					diff.Normalize();
 					

@@ -138,9 +138,9 @@ public class App42Leaderboard : MonoBehaviour
 		
 		Debug.Log(result);
 		
-		Hashtable resultdDict = result as Hashtable;
-		String userFbId = resultdDict [ "id" ] as string;
-		String userFbName = resultdDict [ "name" ] as string;
+		Hashtable resultDict = result as Hashtable;
+		String userFbId = resultDict [ "id" ] as string;
+		String userFbName = resultDict [ "name" ] as string;
 
 		Debug.Log ("Facebook user id : " + userFbId);
 		Debug.Log ("Facebook user name : " + userFbName);
