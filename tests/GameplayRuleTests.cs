@@ -1,4 +1,4 @@
-// The rules the gameplay jobs rest on: the chain, recruit weighting, soldier upgrades, level-end branches.
+// The rules the gameplay rests on: the chain, recruit weighting, soldier upgrades, level-end branches.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,19 +8,19 @@ public class GameplayRuleTests
 	[Fact]
 	public void Chain_AFollowerLeavesTheLeaderHandsOverAndTheLastDeathEndsTheGame()
 	{
-		Gp.Level();
-		UnitScript leader = Gp.Leader, a = Gp.Recruit(9), b = Gp.Recruit(0);   // a: a Patriot, not released
-		foreach (UnitScript u in new[] { leader, a, b }) Gp.Tough(u);
+		Gameplay.Level();
+		UnitScript leader = Gameplay.Leader, a = Gameplay.Recruit(9), b = Gameplay.Recruit(0);   // a: a Patriot, not released
+		foreach (UnitScript u in new[] { leader, a, b }) Gameplay.Tough(u);
 		Host.Stick(1, 0);
 		Host.Run(1);
 		Host.StickOff();
 		Assert.True(b.node.Previous == a && a.node.Previous == leader);
-		Gp.Hit(a);   // a follower: the one behind closes up to the one before
-		Assert.Empty(Gp.OH.SuiList);
+		Gameplay.Hit(a);   // a follower: the one behind closes up to the one before
+		Assert.Empty(Gameplay.OH.SuiList);
 		Host.Run(1);
 		Assert.Equal(new[] { leader, b }, Host.Squad());
 		Assert.True(b.node.Previous == leader && leader.node.Next == b);
-		Gp.Hit(leader);   // the leader: the next leads, takes the stick and the camera
+		Gameplay.Hit(leader);   // the leader: the next leads, takes the stick and the camera
 		Host.Run(1);
 		Assert.Equal(new[] { b }, Host.Squad());
 		Assert.True(b.isLeader && b.node.Previous == null && !GC.isGameOver);
@@ -31,58 +31,58 @@ public class GameplayRuleTests
 		Host.StickOff();
 		Host.Run(0.5f);
 		Assert.InRange(b.transform.position.x - x, 200, 300);
-		Gp.Near(Gp.At("Main Camera"), b.transform.position.x, b.transform.position.y, 5);
-		Gp.Hit(b);   // the last: game over on the fail screen
+		Gameplay.Near(Gameplay.At("Main Camera"), b.transform.position.x, b.transform.position.y, 5);
+		Gameplay.Hit(b);   // the last: game over on the fail screen
 		Host.Run(1.5f);
 		Assert.True(GC.isGameOver);
-		Assert.Equal("FAILED", Gp.Text("Heading"));
+		Assert.Equal("FAILED", Gameplay.Text("Heading"));
 		Assert.Contains("Retry", Host.Pressable());
 	}
 
 	[Fact]
 	public void MinesAndFlame_AnEnemyOnAMineIsCountedAndTheBossKilledByAMineOrTheFlameCompletesTheLevel()
 	{
-		Gp.Level(setup: () => PreferenceManager.setUnitUnlocked(GC.Player.ENGINEER));
-		Gp.Tough(Gp.Leader);
-		UnitScript engineer = Gp.Recruit(5);
-		Gp.Tough(engineer);
-		Gp.Leader.unitCannon.range = engineer.unitCannon.range = 0;
-		Assert.True(Gp.RunUntil(() => Host.Tagged("Mine").Count > 0 && Host.Tagged("enemy").Count > 0, 10));
+		Gameplay.Level(setup: () => PreferenceManager.setUnitUnlocked(GC.Player.ENGINEER));
+		Gameplay.Tough(Gameplay.Leader);
+		UnitScript engineer = Gameplay.Recruit(5);
+		Gameplay.Tough(engineer);
+		Gameplay.Leader.unitCannon.range = engineer.unitCannon.range = 0;
+		Assert.True(Gameplay.RunUntil(() => Host.Tagged("Mine").Count > 0 && Host.Tagged("enemy").Count > 0, 10));
 		EnemyUnitScript enemy = Host.Tagged("enemy")[0].GetComponent<EnemyUnitScript>();
 		int kills = GC.Enemy_Killed_Count, killed = GC.ENEMIES_KILLED + GC.VEHICLES_KILLED;
 		enemy.transform.position = Host.Tagged("Mine")[0].transform.position;   // it walks onto the mine
 		Host.Run(0.1f);
 		Assert.Equal((kills + 1, killed + 1), (GC.Enemy_Killed_Count, GC.ENEMIES_KILLED + GC.VEHICLES_KILLED));
 		Assert.False(enemy.collider.enabled);
-		BossOneScript boss = Gp.OH.enemySpawner.bossOne;
+		BossOneScript boss = Gameplay.OH.enemySpawner.bossOne;
 		boss.activateBoss();
-		Assert.True(Gp.RunUntil(() => Host.Tagged("Mine").Count > 0, 10));
+		Assert.True(Gameplay.RunUntil(() => Host.Tagged("Mine").Count > 0, 10));
 		boss.transform.position = Host.Tagged("Mine")[0].transform.position;
-		Assert.True(Gp.RunUntil(() => GC.LevelComplete, 3));
+		Assert.True(Gameplay.RunUntil(() => GC.LevelComplete, 3));
 
-		Gp.Level();
-		Gp.Tough(Gp.Leader);
-		Gp.Leader.unitCannon.range = 0;
-		UnitScript flame = Gp.Recruit(7);
-		Gp.Tough(flame);
-		boss = Gp.OH.enemySpawner.bossOne;
+		Gameplay.Level();
+		Gameplay.Tough(Gameplay.Leader);
+		Gameplay.Leader.unitCannon.range = 0;
+		UnitScript flame = Gameplay.Recruit(7);
+		Gameplay.Tough(flame);
+		boss = Gameplay.OH.enemySpawner.bossOne;
 		boss.activateBoss();
 		boss.coinsOnKill = 7;
 		boss.transform.position = flame.transform.position + new Vector3(100, 0, 0);
-		Assert.True(Gp.RunUntil(() => GC.LevelComplete, 5));
+		Assert.True(Gameplay.RunUntil(() => GC.LevelComplete, 5));
 		Assert.Equal(6, Host.Tagged("coin").Count(c => c.GetComponent<CoinScript>().CoinsValue == 7));   // paid once
 	}
 
 	static GC.Player[] Spawn(int count)
 	{
-		return Enumerable.Range(0, count).Select(i => Gp.OH.unitSpawner.SpawnUnit().GetComponent<UnitBase>().type).ToArray();
+		return Enumerable.Range(0, count).Select(i => Gameplay.OH.unitSpawner.SpawnUnit().GetComponent<UnitBase>().type).ToArray();
 	}
 
 	[Fact]
 	public void RecruitWeighting_OnlyUnlockedTypesComeAndAnUnlockedOneJoinsThem()
 	{
 		var free = new[] { GC.Player.SNIPER, GC.Player.RIFLE, GC.Player.SHOTGUN };
-		Gp.Level();
+		Gameplay.Level();
 		GC.Player[] got = Spawn(40);
 		Assert.Equal(free, got.Distinct().OrderBy(t => t));
 		PreferenceManager.setUnitUnlocked(GC.Player.MG);
@@ -98,7 +98,7 @@ public class GameplayRuleTests
 	public void UpgradeSteps_ARecruitGetsItsSavedLevelsTimesTheSteps()
 	{
 		int[] ids = { 0, 1, 4, 7, 8 };   // Sniper, Rifle, RPG, FlameThrower, MG
-		Gp.Level(setup: () =>
+		Gameplay.Level(setup: () =>
 		{
 			Prefabs.Ensure();
 			foreach (int id in ids)
@@ -110,11 +110,11 @@ public class GameplayRuleTests
 				PreferenceManager.setUnitUnlocked(p.type);
 			}
 		});
-		Gp.Tough(Gp.Leader);
+		Gameplay.Tough(Gameplay.Leader);
 		foreach (int id in ids)
 		{
 			var p = (UnitScript)Prefabs.Soldiers[id];
-			UnitScript u = Gp.Recruit(id);
+			UnitScript u = Gameplay.Recruit(id);
 			Cannon c = p.unitCannon, uc = u.unitCannon;
 			float[] want = { p.health, c.damage, c.range, c.rateOfFire, c.bulletSpeed };
 			GC.PlayerUpgrade[] attrs = { p.type1, p.type2, p.type3 };
@@ -139,13 +139,13 @@ public class GameplayRuleTests
 	[Fact]
 	public void LevelEnd_CampaignWinGoesUpALevelLossStaysAndSurvivalKeepsItsOwnBest()
 	{
-		Gp.Level(setup: () => PreferenceManager.setBestScore(100));
+		Gameplay.Level(setup: () => PreferenceManager.setBestScore(100));
 		HUDScript hud = GC.getHUD();
 		GC.Enemy_Killed_Count = 5;
 		hud.onLevelComplete();   // won, 50 < best 100
 		Host.Run(1.5f);
 		Assert.Equal((2, 100), (PreferenceManager.getGameLevel(), PreferenceManager.getBestScore()));
-		Assert.Equal("100", Gp.Text("BestScore"));
+		Assert.Equal("100", Gameplay.Text("BestScore"));
 		Host.Press("Next");
 		Host.Run(0.1f);
 		Host.Press("Play");
@@ -154,7 +154,7 @@ public class GameplayRuleTests
 		GC.getHUD().onLevelFail();   // lost, 200 > best
 		Host.Run(1.5f);
 		Assert.Equal((2, 200), (PreferenceManager.getGameLevel(), PreferenceManager.getBestScore()));
-		Assert.Equal("FAILED LEVEL 2", Gp.Text("Heading") + " " + Gp.Text("Heading2"));
+		Assert.Equal("FAILED LEVEL 2", Gameplay.Text("Heading") + " " + Gameplay.Text("Heading2"));
 		Assert.Equal("pressed Back", Host.Press("Back"));
 		Host.Run(0.1f);
 		Host.Press("Play");
@@ -166,14 +166,14 @@ public class GameplayRuleTests
 		GC.getHUD().onLevelFail();   // survival: 30 > survival best 0
 		Host.Run(1.5f);
 		Assert.Equal((2, 200, 30), (PreferenceManager.getGameLevel(), PreferenceManager.getBestScore(), PreferenceManager.getSurvivalBestScore()));
-		Assert.Equal("Score 30", Gp.Text("Heading") + " " + Gp.Text("Heading2"));
+		Assert.Equal("Score 30", Gameplay.Text("Heading") + " " + Gameplay.Text("Heading2"));
 	}
 
 	[Fact]
 	public void Boss2_LeavingItsFightCompletesNothingKillingItCompletesTheLevel()
 	{
-		Gp.Level(setup: () => PreferenceManager.setGameLevel(2));
-		Gp.OH.enemySpawner.bossTwo.activateBoss();
+		Gameplay.Level(setup: () => PreferenceManager.setGameLevel(2));
+		Gameplay.OH.enemySpawner.bossTwo.activateBoss();
 		Host.Run(1);
 		Host.Press("Pause");
 		Host.Run(0.1f);
@@ -184,13 +184,13 @@ public class GameplayRuleTests
 		Host.Run(1.5f);
 		Host.Press("Start");
 		Host.Run(0.1f);
-		Boss2Script boss = Gp.OH.enemySpawner.bossTwo;
+		Boss2Script boss = Gameplay.OH.enemySpawner.bossTwo;
 		boss.activateBoss();
 		PlayerBullet b = ObjectPool.Spawn(Prefabs.Bullet, boss.transform.position);
 		b.DAMAGE = 1000;
 		b.isPlayerBullet = true;
 		b.setAngleAndShoot(0, 0);
-		Assert.True(Gp.RunUntil(() => GC.LevelComplete, 5));
+		Assert.True(Gameplay.RunUntil(() => GC.LevelComplete, 5));
 		Host.Run(1.5f);
 		Assert.Equal(3, PreferenceManager.getGameLevel());
 	}

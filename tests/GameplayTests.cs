@@ -1,10 +1,10 @@
-// Jobs 3-13: the gameplay in MainScene, played through the host as a player would.
+// The gameplay in MainScene, played through the host as a player would.
 using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-static class Gp
+static class Gameplay
 {
 	// From the launch to a campaign level, the tutorials done; setup runs on the fresh prefs.
 	public static void Level(Action setup = null)
@@ -79,112 +79,112 @@ static class Gp
 public class GameplayTests
 {
 	[Fact]
-	public void Job03_SquadMovement_StickMovesLeaderInBoundsWithFollowerAndCamera()
+	public void SquadMovement_StickMovesLeaderInBoundsWithFollowerAndCamera()
 	{
-		Gp.Level(setup: () => Screen.width = 1440);   // a 15:8 screen: 1.125 × the 5:3 art
+		Gameplay.Level(setup: () => Screen.width = 1440);   // a 15:8 screen: 1.125 × the 5:3 art
 		Assert.Equal(1.125f, Host.Find("Background").transform.localScale.x, 3);
-		UnitScript leader = Gp.Leader, rifle = Gp.Recruit(1);
-		Gp.Tough(leader); Gp.Tough(rifle);
+		UnitScript leader = Gameplay.Leader, rifle = Gameplay.Recruit(1);
+		Gameplay.Tough(leader); Gameplay.Tough(rifle);
 		Host.Stick(1, 0);
 		Host.Run(1);
 		Assert.InRange(leader.transform.position.x, 200, 300);
 		Assert.True(leader.transform.localScale.x > 0);
 		Assert.InRange(leader.transform.position.x - rifle.transform.position.x, 20, 120);
-		Assert.InRange(Gp.At("Main Camera").x, leader.transform.position.x - 40, leader.transform.position.x + 1);
+		Assert.InRange(Gameplay.At("Main Camera").x, leader.transform.position.x - 40, leader.transform.position.x + 1);
 		Host.Stick(-1, 0);
 		Host.Run(0.2f);
 		Assert.True(leader.transform.localScale.x < 0);
 		Host.Stick(1, 1);
 		Host.Run(12);
-		Gp.Near(leader.transform.position, 1580, 780);   // the map's edge
-		Gp.Near(Gp.At("Main Camera"), 1350, 720);       // the camera's bounds, 1200 × 1.125 wide
+		Gameplay.Near(leader.transform.position, 1580, 780);   // the map's edge
+		Gameplay.Near(Gameplay.At("Main Camera"), 1350, 720);       // the camera's bounds, 1200 × 1.125 wide
 		Host.StickOff();
 		Host.Run(1);
 		Assert.True(Vector3.Distance(leader.transform.position, rifle.transform.position) < 60);
 	}
 
 	[Fact]
-	public void Job04_EnemyWaves_LevelsEnemiesChaseFireAndDieUnderTheSquadsFire()
+	public void EnemyWaves_LevelsEnemiesChaseFireAndDieUnderTheSquadsFire()
 	{
-		Gp.Level(setup: () => PreferenceManager.setGameLevel(3));
-		UnitScript leader = Gp.Leader;
-		Gp.Tough(leader, 200);
-		EnemySpawnerScript spawner = Gp.OH.enemySpawner;
+		Gameplay.Level(setup: () => PreferenceManager.setGameLevel(3));
+		UnitScript leader = Gameplay.Leader;
+		Gameplay.Tough(leader, 200);
+		EnemySpawnerScript spawner = Gameplay.OH.enemySpawner;
 		Host.Run(14);
 		Assert.Equal(8, spawner.totalEnemyInLevel);   // 4 + 2 a level after the first
 		Assert.Equal(8, spawner.counter);
 		Assert.Equal(36, Host.Find("SpawnBar").transform.localScale.x, 1);
 		Assert.True(GC.VEHICLES_KILLED >= 1 && GC.Enemy_Killed_Count >= 4, "kills " + GC.Enemy_Killed_Count);
 		Assert.True(leader.currentHealth < 200 && leader.greenBar.transform.localScale.x < 1);
-		Assert.True(Gp.RunUntil(() => Host.Tagged("enemy").Count == spawner.counter - GC.Enemy_Killed_Count, 1));
+		Assert.True(Gameplay.RunUntil(() => Host.Tagged("enemy").Count == spawner.counter - GC.Enemy_Killed_Count, 1));
 		Assert.Contains(Host.Tagged("enemy"), e => Vector3.Distance(e.transform.position, leader.transform.position) < 300);
-		Assert.Equal(36f / 10 * (GC.Enemy_Killed_Count % 10), Host.Find("KillBar").transform.localScale.x, 1);
+		Assert.Equal(36f / GC.Unit_Spawn_Counter * (GC.Enemy_Killed_Count % GC.Unit_Spawn_Counter), Host.Find("KillBar").transform.localScale.x, 1);
 	}
 
 	[Fact]
-	public void Job05_Recruiting_TheTenthKillSpawnsAStrayThatJoinsTheChain()
+	public void Recruiting_TheTenthKillSpawnsAStrayThatJoinsTheChain()
 	{
-		Gp.Level();
-		UnitScript leader = Gp.Leader;
-		Gp.Tough(leader);
-		GC.Enemy_Killed_Count = 9;
-		Assert.True(Gp.RunUntil(() => Host.Tagged("stray").Count == 1, 10));
-		Assert.Equal(10, GC.Enemy_Killed_Count);
+		Gameplay.Level();
+		UnitScript leader = Gameplay.Leader;
+		Gameplay.Tough(leader);
+		GC.Enemy_Killed_Count = GC.Unit_Spawn_Counter - 1;
+		Assert.True(Gameplay.RunUntil(() => Host.Tagged("stray").Count == 1, 10));
+		Assert.Equal(GC.Unit_Spawn_Counter, GC.Enemy_Killed_Count);
 		GameObject stray = Host.Tagged("stray")[0];
 		Assert.Equal(1, Mathf.Abs(stray.GetComponent<UnitScript>().gunSprite.transform.localScale.y));   // its gun is drawn
 		Assert.Contains(stray.GetComponent<UnitBase>().type, new[] { GC.Player.SNIPER, GC.Player.RIFLE, GC.Player.SHOTGUN });
 		Assert.Single(Host.Tagged("Untagged"), go => go.name == "Indicator(Clone)");
-		Assert.True(Gp.WalkTo(stray));
+		Assert.True(Gameplay.WalkTo(stray));
 		Host.Run(0.5f);
 		UnitScript recruit = stray.GetComponent<UnitScript>();
 		Assert.Equal(new[] { leader, recruit }, Host.Squad());
 		Assert.True(recruit.isFollowing && recruit.unitCannon.isTriggerOn && recruit.node.Previous == leader && leader.node.Next == recruit);
 		Assert.False(Host.Find("Indicator(Clone)").activeInHierarchy);
-		UnitScript flame = Gp.Recruit(7);   // a flame thrower standing still, the only gun left, burns an enemy that comes to it
-		Gp.Tough(flame);
+		UnitScript flame = Gameplay.Recruit(7);   // a flame thrower standing still, the only gun left, burns an enemy that comes to it
+		Gameplay.Tough(flame);
 		leader.unitCannon.range = recruit.unitCannon.range = 0;
-		Assert.True(Gp.RunUntil(() => Host.Tagged("enemy").Count > 0, 10));
+		Assert.True(Gameplay.RunUntil(() => Host.Tagged("enemy").Count > 0, 10));
 		EnemyUnitScript enemy = Host.Tagged("enemy")[0].GetComponent<EnemyUnitScript>();
 		enemy.coinsOnKill = 7;
-		Assert.True(Gp.RunUntil(() => !enemy.gameObject.activeInHierarchy, 15));
+		Assert.True(Gameplay.RunUntil(() => !enemy.gameObject.activeInHierarchy, 15));
 		Assert.Equal(3, Host.Tagged("coin").Count(c => c.GetComponent<CoinScript>().CoinsValue == 7));   // paid once
 	}
 
 	[Fact]
-	public void Job06_Coins_AKillDropsCoinsThatAreKeptWhenTouchedAndExpireOtherwise()
+	public void Coins_AKillDropsCoinsThatAreKeptWhenTouchedAndExpireOtherwise()
 	{
-		Gp.Level();
-		Gp.Tough(Gp.Leader);
-		Assert.True(Gp.RunUntil(() => Host.Tagged("coin").Count == 3, 10));
+		Gameplay.Level();
+		Gameplay.Tough(Gameplay.Leader);
+		Assert.True(Gameplay.RunUntil(() => Host.Tagged("coin").Count == 3, 10));
 		GameObject[] drop = Host.Tagged("coin").ToArray();
 		Assert.All(drop, c => Assert.Equal(10, c.GetComponent<CoinScript>().CoinsValue));
 		Host.Run(0.6f);   // they pop
-		Assert.True(Gp.WalkTo(drop[0]));
+		Assert.True(Gameplay.WalkTo(drop[0]));
 		Host.Run(0.2f);
 		Assert.True(PreferenceManager.getCoins() >= 4010 && GC.CoinsCollected >= 1);
-		Assert.Equal("$" + PreferenceManager.getCoins(), Gp.Text("CoinsCount"));
+		Assert.Equal("$" + PreferenceManager.getCoins(), Gameplay.Text("CoinsCount"));
 		Host.Run(10);
 		Assert.All(drop, c => Assert.False(c.activeInHierarchy));
 	}
 
 	[Fact]
-	public void Job07_Airstrike_SpendsOneStrikesEveryEnemyAndCoolsDown()
+	public void Airstrike_SpendsOneStrikesEveryEnemyAndCoolsDown()
 	{
-		Gp.Level();
-		Gp.Tough(Gp.Leader);
-		Assert.True(Gp.RunUntil(() => Host.Tagged("enemy").Count >= 2, 10));
+		Gameplay.Level();
+		Gameplay.Tough(Gameplay.Leader);
+		Assert.True(Gameplay.RunUntil(() => Host.Tagged("enemy").Count >= 2, 10));
 		int kills = GC.Enemy_Killed_Count, enemies = Host.Tagged("enemy").Count;
 		Assert.Equal("pressed Airstrike", Host.Press("Airstrike"));
 		Host.Run(0.8f);
 		Assert.Empty(Host.Tagged("enemy"));
 		Assert.True(GC.Enemy_Killed_Count >= kills + enemies);
 		Assert.Equal(4, PreferenceManager.getAirstrikeCount());
-		Assert.Equal("4", Gp.Text("AirstrikeCount"));
+		Assert.Equal("4", Gameplay.Text("AirstrikeCount"));
 		Assert.Equal("Airstrike can't be pressed: disabled", Host.Press("Airstrike"));
 		Host.Run(10);
 		Assert.Contains("Airstrike", Host.Pressable());
 		PreferenceManager.addAirstrike(-4);
-		Assert.True(Gp.RunUntil(() => Host.Tagged("enemy").Count >= 1, 10));
+		Assert.True(Gameplay.RunUntil(() => Host.Tagged("enemy").Count >= 1, 10));
 		Host.Press("Airstrike");
 		Host.Run(0.5f);
 		Assert.NotEmpty(Host.Tagged("enemy"));
@@ -192,74 +192,74 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job08_Medic_AMedikitOrAStrayMedicHealsTheChain()
+	public void Medic_AMedikitOrAStrayMedicHealsTheChain()
 	{
-		Gp.Level(setup: () => PreferenceManager.setUnitUnlocked(GC.Player.MEDICS));
-		UnitScript leader = Gp.Leader, rifle = Gp.Recruit(1);
-		Gp.Tough(leader);
+		Gameplay.Level(setup: () => PreferenceManager.setUnitUnlocked(GC.Player.MEDICS));
+		UnitScript leader = Gameplay.Leader, rifle = Gameplay.Recruit(1);
+		Gameplay.Tough(leader);
 		leader.currentHealth = rifle.currentHealth = 10;
 		Assert.Equal("pressed Medic", Host.Press("Medic"));
 		Host.Run(1.5f);
 		Assert.True(leader.currentHealth > 990 && rifle.currentHealth == rifle.health);
 		Assert.Equal(5, PreferenceManager.getMedicSupport());
-		Assert.Equal("5", Gp.Text("MedicsCount"));
+		Assert.Equal("5", Gameplay.Text("MedicsCount"));
 		for (int i = 0; i < 4; i++) PreferenceManager.subMedicSupport();
 		Host.Press("Medic");
 		Assert.Equal(0, PreferenceManager.getMedicSupport());
 		Assert.DoesNotContain("Medic", Host.Pressable());
 		Host.Run(1.5f);
 		leader.currentHealth = rifle.currentHealth = 10;
-		Gp.OH.unitSpawner.SpawnUnit(3);   // a stray Medic runs to the leader
+		Gameplay.OH.unitSpawner.SpawnUnit(3);   // a stray Medic runs to the leader
 		Host.Run(4);
 		Assert.True(leader.currentHealth > 990 && rifle.currentHealth == rifle.health);
 	}
 
 	[Fact]
-	public void Job09_Suicider_ARecruitedPatriotIsReleasedAndBlowsUpAnEnemy()
+	public void Suicider_ARecruitedPatriotIsReleasedAndBlowsUpAnEnemy()
 	{
-		Gp.Level(setup: () => PreferenceManager.setUnitUnlocked(GC.Player.SUICIDERS));
-		Gp.Tough(Gp.Leader);
+		Gameplay.Level(setup: () => PreferenceManager.setUnitUnlocked(GC.Player.SUICIDERS));
+		Gameplay.Tough(Gameplay.Leader);
 		Assert.DoesNotContain("Suicider", Host.Pressable());
-		var patriot = (SuiciderUnitScript)Gp.Recruit(9);
+		var patriot = (SuiciderUnitScript)Gameplay.Recruit(9);
 		Assert.Contains("Suicider", Host.Pressable());
-		Assert.True(Gp.RunUntil(() => Host.Tagged("enemy").Count >= 1, 10));
+		Assert.True(Gameplay.RunUntil(() => Host.Tagged("enemy").Count >= 1, 10));
 		Assert.Equal("pressed Suicider", Host.Press("Suicider"));
 		Assert.DoesNotContain("Suicider", Host.Pressable());
-		Assert.True(Gp.RunUntil(() => patriot.exploded, 5));
+		Assert.True(Gameplay.RunUntil(() => patriot.exploded, 5));
 		Assert.True(patriot.exp.activeSelf);
 		Host.Run(1.2f);
-		Assert.Equal(new[] { Gp.Leader }, Host.Squad());
+		Assert.Equal(new[] { Gameplay.Leader }, Host.Squad());
 	}
 
 	[Fact]
-	public void Job10_LosingUnits_TheLastUnitShotDeadEndsTheGameOnTheFailScreen()
+	public void LosingUnits_TheLastUnitShotDeadEndsTheGameOnTheFailScreen()
 	{
-		Gp.Level();
-		Gp.Leader.currentHealth = 1;
-		Assert.True(Gp.RunUntil(() => GC.isGameOver, 15));
+		Gameplay.Level();
+		Gameplay.Leader.currentHealth = 1;
+		Assert.True(Gameplay.RunUntil(() => GC.isGameOver, 15));
 		Host.Run(1.5f);
 		Assert.Empty(Host.Squad());
-		Assert.Equal("FAILED", Gp.Text("Heading"));
+		Assert.Equal("FAILED", Gameplay.Text("Heading"));
 		Assert.Contains("Retry", Host.Pressable());
 		Assert.DoesNotContain("Next", Host.Pressable());
 		Assert.False(Host.Find("Controller").activeSelf);
 	}
 
 	[Fact]
-	public void Job11_BossAndLevelComplete_KillingTheBossShowsTheScoresAndGoesUpALevel()
+	public void BossAndLevelComplete_KillingTheBossShowsTheScoresAndGoesUpALevel()
 	{
-		Gp.Level();
-		Gp.Tough(Gp.Leader);
-		BossOneScript boss = Gp.OH.enemySpawner.bossOne;
-		Assert.True(Gp.RunUntil(() => boss.gameObject.activeSelf, 25));
+		Gameplay.Level();
+		Gameplay.Tough(Gameplay.Leader);
+		BossOneScript boss = Gameplay.OH.enemySpawner.bossOne;
+		Assert.True(Gameplay.RunUntil(() => boss.gameObject.activeSelf, 25));
 		Assert.Equal("pressed Airstrike", Host.Press("Airstrike"));
-		Assert.True(Gp.RunUntil(() => GC.LevelComplete, 15));
+		Assert.True(Gameplay.RunUntil(() => GC.LevelComplete, 15));
 		Host.Run(4);   // the screen and its adrenaline bar tween in
 		Assert.Equal(2, PreferenceManager.getGameLevel());
-		Assert.Equal("COMPLETED LEVEL 1", Gp.Text("Heading") + " " + Gp.Text("Heading2"));
+		Assert.Equal("COMPLETED LEVEL 1", Gameplay.Text("Heading") + " " + Gameplay.Text("Heading2"));
 		string score = (GC.Enemy_Killed_Count * 10).ToString();
 		Assert.Equal(new[] { score, score, GC.ENEMIES_KILLED.ToString(), "0", GC.CoinsCollected.ToString() },
-			new[] { "Score", "BestScore", "SoldiersKilled", "VehiclesKilled", "CoinsEarned" }.Select(Gp.Text));
+			new[] { "Score", "BestScore", "SoldiersKilled", "VehiclesKilled", "CoinsEarned" }.Select(Gameplay.Text));
 		Assert.Equal(5, GC.Enemy_Killed_Count);
 		Assert.Contains("AdrenalineBar " + (AdrenalineManager.AdrenalineValue * 10.5f).ToString("0.##"), Host.Show());
 		Assert.Equal("pressed Next", Host.Press("Next"));
@@ -268,13 +268,13 @@ public class GameplayTests
 		Host.Press("Play");
 		Host.Run(0.5f);
 		Assert.Equal("MainScene", EngineHost.CurrentScene);
-		Assert.Equal(6, Gp.OH.enemySpawner.totalEnemyInLevel);
+		Assert.Equal(6, Gameplay.OH.enemySpawner.totalEnemyInLevel);
 	}
 
 	[Fact]
-	public void Job12_Pause_StopsTimeShowsHintsAndResumesRetriesOrQuits()
+	public void Pause_StopsTimeShowsHintsAndResumesRetriesOrQuits()
 	{
-		Gp.Level();
+		Gameplay.Level();
 		Host.Run(3);
 		Assert.Equal("pressed Pause", Host.Press("Pause"));
 		Vector3[] before = Host.Tagged("enemy").Select(e => e.transform.position).ToArray();
@@ -308,9 +308,9 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Job13_OldLevelScreens_MenuRetryAndNextLeaveTheLevel()
+	public void OldLevelScreens_MenuRetryAndNextLeaveTheLevel()
 	{
-		Gp.Level();
+		Gameplay.Level();
 		foreach (var (screen, button, scene) in new[] {
 			("LevelFailScreen", "FailRetry", "WaitScene"), ("LevelCompleteScreen", "CompleteNext", "StoreScene"),
 			("LevelCompleteScreen", "CompleteRetry", "WaitScene"), ("LevelFailScreen", "FailMenu", "StartScene"),

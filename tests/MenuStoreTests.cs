@@ -1,4 +1,4 @@
-// T2: launch, menu, store, tutorials, leaderboards, adrenaline, gifts and ads, played through the host.
+// Launch, menu, store, tutorials, leaderboards, adrenaline, gifts and ads, played through the host.
 using System;
 using System.IO;
 using System.Linq;
@@ -6,7 +6,7 @@ using drarifen.gameControl;
 using UnityEngine;
 using Xunit;
 
-static class T2
+static class Flow
 {
 	// A started game at the menu; the two tutorials marked done unless asked otherwise.
 	public static void Menu(bool tutorialsDone = true, string prefs = null, string server = null, string fbId = "10001", string fbName = "Local Player")
@@ -107,7 +107,7 @@ static class T2
 public class MenuStoreTests
 {
 	[Fact]
-	public void Job01_Launch_SplashLoadsBannerAndMenuAndKeepsItsObjectsOnce()
+	public void Launch_SplashLoadsBannerAndMenuAndKeepsItsObjectsOnce()
 	{
 		Host.Start(null, 1);
 		Assert.Equal("SplashScene", EngineHost.CurrentScene);
@@ -116,7 +116,7 @@ public class MenuStoreTests
 		Assert.Equal("StartScene", EngineHost.CurrentScene);
 		Assert.Contains(MoPubAndroid.Requests, r => r.StartsWith("createBanner"));
 		Assert.Contains("sendContentRequest game_launch", Upsight.Requests);
-		T2.Go("Store", "MainMenu", "Play", "Start");
+		Flow.Go("Store", "MainMenu", "Play", "Start");
 		Assert.Equal("MainScene", EngineHost.CurrentScene);
 		foreach (string kept in new[] { "InAppHandler", "UpsightAdmanager", "AdrenalineManager", "App42Leaderboard", "GameFacebook" })
 			Assert.Single(EngineHost.SceneObjects(), go => go.name == kept);
@@ -126,232 +126,232 @@ public class MenuStoreTests
 	}
 
 	[Fact]
-	public void Job02_MainMenu_SoundPlayModeSelectStoreAndSurvival()
+	public void MainMenu_SoundPlayModeSelectStoreAndSurvival()
 	{
-		T2.Menu();
+		Flow.Menu();
 		Assert.Contains("sendContentRequest main_menu", Upsight.Requests);
 		AudioSource music = Host.Find("StartScene").GetComponent<StartScene>().MenuMusic;
 		Host.Run(1);
 		Assert.True(music.isPlaying);
-		T2.Go("Sound");
+		Flow.Go("Sound");
 		Assert.False(music.isPlaying || PreferenceManager.getSoundStatus());
 		Assert.Equal("SoundOff", Host.Find("Sound").GetComponent<SpriteRenderer>().sprite.name);
-		T2.Go("Play");
+		Flow.Go("Play");
 		Assert.Equal(new[] { "Start", "Survival", "Back" }, Host.Pressable());
-		T2.Go("Back");
+		Flow.Go("Back");
 		Assert.Contains("Play", Host.Pressable());
-		T2.Go("Store");
+		Flow.Go("Store");
 		Assert.Equal("StoreScene", EngineHost.CurrentScene);
-		T2.Go("Play");   // back from the store: mode select
+		Flow.Go("Play");   // back from the store: mode select
 		Assert.Equal("StartScene", EngineHost.CurrentScene);
-		T2.Go("Survival");
+		Flow.Go("Survival");
 		Assert.Equal("MainScene", EngineHost.CurrentScene);
 		Assert.True(GC.isSurvivalMod);
 	}
 
 	[Fact]
-	public void Job14_TeamUpgrades_BuyEachForCoins()
+	public void TeamUpgrades_BuyEachForCoins()
 	{
-		T2.Menu();
-		T2.Go("Store", "BuyAirstrike", "BuyMedikit", "BuyMagnet", "BuySquadSpeed");
+		Flow.Menu();
+		Flow.Go("Store", "BuyAirstrike", "BuyMedikit", "BuyMagnet", "BuySquadSpeed");
 		Assert.Equal(4000 - 300 - 200 - 500 - 400, PreferenceManager.getCoins());
-		Assert.Equal("2600", T2.Text("Coins"));
+		Assert.Equal("2600", Flow.Text("Coins"));
 		Assert.Equal(new[] { 6, 7, 1, 1 }, new[] { PreferenceManager.getAirstrikeCount(), PreferenceManager.getMedicSupport(),
 			PreferenceManager.getMegnitValue(), PreferenceManager.getSquadSpeed() });
 		Assert.Equal(new[] { "6", "7", "1", "1", "540", "432" }, new[] { "AirstrikesOwned", "MedikitsOwned", "MagnetLevel",
-			"SquadSpeedLevel", "MagnetCost", "SquadSpeedCost" }.Select(T2.Text));
+			"SquadSpeedLevel", "MagnetCost", "SquadSpeedCost" }.Select(Flow.Text));
 	}
 
 	[Fact]
-	public void Job15_SoldierUpgrades_BrowseUpgradeAndUnlock()
+	public void SoldierUpgrades_BrowseUpgradeAndUnlock()
 	{
-		T2.Menu();
-		T2.Go("Store");
+		Flow.Menu();
+		Flow.Go("Store");
 		Assert.Equal("pressed SoldierUpgrades", Host.Press("SoldierUpgrades"));
 		Assert.Equal("Unlock can't be pressed: not shown", Host.Press("Unlock"));   // the panel's Start came first: the sniper is unlocked
 		Host.Run(1.2f);
-		Assert.Equal("SNIPER", T2.Text("SoldierName"));
-		Assert.Equal(new[] { "RANGE", "HEALTH", "ATTACK" }, new[] { "Upgrade1Name", "Upgrade2Name", "Upgrade3Name" }.Select(T2.Text));
-		T2.Go("Upgrade2");
+		Assert.Equal("SNIPER", Flow.Text("SoldierName"));
+		Assert.Equal(new[] { "RANGE", "HEALTH", "ATTACK" }, new[] { "Upgrade1Name", "Upgrade2Name", "Upgrade3Name" }.Select(Flow.Text));
+		Flow.Go("Upgrade2");
 		Assert.Equal(1, PreferenceManager.getUnitLevel(GC.Player.SNIPER, GC.PlayerUpgrade.HEALTH));
 		Assert.Equal(4000 - 15, PreferenceManager.getCoins());
-		Assert.Equal("16", T2.Text("Upgrade2Cost"));
-		T2.Go("NextSoldier");
-		Assert.Equal("SMG", T2.Text("SoldierName"));
-		T2.Go("PrevSoldier");
-		Assert.Equal("SNIPER", T2.Text("SoldierName"));
-		for (int i = 0; i < 9; i++) T2.Go("NextSoldier");
-		Assert.Equal("PATRIOT", T2.Text("SoldierName"));
-		Assert.False(T2.Shown("UpgradeButtons"));
-		T2.Go("UpgradeMedic");   // from the soldier list: a locked one
-		Assert.Equal("MEDICS", T2.Text("SoldierName"));
-		Assert.Equal("3000", T2.Text("UnlockCost"));
-		T2.Go("NextSoldier");   // Next moves on from the soldier shown
-		Assert.Equal("RPG", T2.Text("SoldierName"));
-		T2.Go("PrevSoldier");
+		Assert.Equal("16", Flow.Text("Upgrade2Cost"));
+		Flow.Go("NextSoldier");
+		Assert.Equal("SMG", Flow.Text("SoldierName"));
+		Flow.Go("PrevSoldier");
+		Assert.Equal("SNIPER", Flow.Text("SoldierName"));
+		for (int i = 0; i < 9; i++) Flow.Go("NextSoldier");
+		Assert.Equal("PATRIOT", Flow.Text("SoldierName"));
+		Assert.False(Flow.Shown("UpgradeButtons"));
+		Flow.Go("UpgradeMedic");   // from the soldier list: a locked one
+		Assert.Equal("MEDICS", Flow.Text("SoldierName"));
+		Assert.Equal("3000", Flow.Text("UnlockCost"));
+		Flow.Go("NextSoldier");   // Next moves on from the soldier shown
+		Assert.Equal("RPG", Flow.Text("SoldierName"));
+		Flow.Go("PrevSoldier");
 		Assert.Contains("covered", Host.Press("Upgrade1"));
-		T2.Go("Unlock");
+		Flow.Go("Unlock");
 		Assert.True(PreferenceManager.getUnitUnlocked(GC.Player.MEDICS));
 		Assert.Equal(4000 - 15 - 3000, PreferenceManager.getCoins());
 		Assert.Contains("Upgrade1", Host.Pressable());
 	}
 
 	[Fact]
-	public void Job16_StoreTabsUnpaidOffersAndPlay()
+	public void StoreTabsUnpaidOffersAndPlay()
 	{
-		T2.Menu();
-		T2.Go("Store", "InApp");
-		Assert.True(T2.Shown("InAppPanel") && !T2.Shown("TeamPanel") && !T2.Shown("SoldierPanel"));
+		Flow.Menu();
+		Flow.Go("Store", "InApp");
+		Assert.True(Flow.Shown("InAppPanel") && !Flow.Shown("TeamPanel") && !Flow.Shown("SoldierPanel"));
 		Assert.True(Host.Find("InApp").transform.FindChild("Selected").gameObject.activeSelf);
-		T2.Go("Offer1", "RemoveAds");   // billing answers unpaid
-		Assert.Equal("4000", T2.Text("Coins"));
+		Flow.Go("Offer1", "RemoveAds");   // billing answers unpaid
+		Assert.Equal("4000", Flow.Text("Coins"));
 		Assert.False(PreferenceManager.getIsAdsRemoved());
-		T2.Go("SoldierUpgrades");
-		Assert.True(T2.Shown("SoldierPanel") && !T2.Shown("InAppPanel"));
-		T2.Go("TeamUpgrades");
-		Assert.True(T2.Shown("TeamPanel") && !T2.Shown("SoldierPanel"));
-		T2.Go("Play");
+		Flow.Go("SoldierUpgrades");
+		Assert.True(Flow.Shown("SoldierPanel") && !Flow.Shown("InAppPanel"));
+		Flow.Go("TeamUpgrades");
+		Assert.True(Flow.Shown("TeamPanel") && !Flow.Shown("SoldierPanel"));
+		Flow.Go("Play");
 		Assert.Equal("StartScene", EngineHost.CurrentScene);
-		T2.Go("Start");   // after a level end the store's Play goes back to the game
-		Assert.True(T2.Lose());
-		T2.Go("Retry");
+		Flow.Go("Start");   // after a level end the store's Play goes back to the game
+		Assert.True(Flow.Lose());
+		Flow.Go("Retry");
 		Assert.Equal("StoreScene", EngineHost.CurrentScene);
-		T2.Go("Play");
+		Flow.Go("Play");
 		Assert.Equal("MainScene", EngineHost.CurrentScene);
 	}
 
 	[Fact]
-	public void Job17_StoreTutorial_OnlyThePointedAtButtonWorksAndItIsShownOnce()
+	public void StoreTutorial_OnlyThePointedAtButtonWorksAndItIsShownOnce()
 	{
-		T2.Menu(false);
+		Flow.Menu(false);
 		PreferenceManager.setTutorialShown();
-		T2.Go("Store");
+		Flow.Go("Store");
 		Assert.Equal(new[] { "Continue" }, Host.Pressable());
 		Assert.StartsWith("BuyMagnet can't be pressed", Host.Press("BuyMagnet"));
-		T2.Go("Continue");
+		Flow.Go("Continue");
 		Assert.Equal(new[] { "BuyAirstrike" }, Host.Pressable());
-		T2.Go("BuyAirstrike");
+		Flow.Go("BuyAirstrike");
 		Assert.Equal(new[] { "SoldierUpgrades" }, Host.Pressable());
-		T2.Go("SoldierUpgrades");
+		Flow.Go("SoldierUpgrades");
 		Assert.StartsWith("Upgrade1 can't be pressed", Host.Press("Upgrade1"));
-		T2.Go("NextSoldier");
+		Flow.Go("NextSoldier");
 		foreach (string other in new[] { "Upgrade2", "PrevSoldier", "NextSoldier", "MainMenu", "Play", "InApp" })
 			Assert.StartsWith(other + " can't be pressed", Host.Press(other));
-		T2.Go("Upgrade1", "BackToMenu");
+		Flow.Go("Upgrade1", "BackToMenu");
 		Assert.Equal("StartScene", EngineHost.CurrentScene);
 		Assert.Equal(1, PreferenceManager.getUnitLevel(GC.Player.RIFLE, GC.PlayerUpgrade.RANGE));
 		Assert.True(PreferenceManager.getStoreTutorialShown());
-		T2.Go("Store");
-		Assert.False(T2.Shown("StoreTutorial"));
+		Flow.Go("Store");
+		Assert.False(Flow.Shown("StoreTutorial"));
 		Assert.Contains("BuyMagnet", Host.Pressable());
 	}
 
 	[Fact]
-	public void Job18_GameplayTutorial_RunsItsStepsAndEndsInTheStoreOnce()
+	public void GameplayTutorial_RunsItsStepsAndEndsInTheStoreOnce()
 	{
 		string prefs = Path.GetTempFileName();
-		T2.Menu(false, prefs);
-		T2.Go("Play", "Start");
+		Flow.Menu(false, prefs);
+		Flow.Go("Play", "Start");
 		Assert.Equal("MainScene", EngineHost.CurrentScene);
-		Assert.True(T2.Shown("TutWelcome"));
-		Assert.True(T2.Until(() => T2.Shown("TutMovement"), 6));
-		Assert.True(T2.Until(() => T2.Shown("TutKillEnemy"), 11), Host.Show());
-		Assert.True(T2.Kill(1), Host.Show());
-		Assert.True(T2.Until(() => T2.Shown("TutCollectCoin"), 2), Host.Show());
-		Assert.True(T2.Walk("coin"), Host.Show());
-		Assert.True(T2.Until(() => T2.Shown("TutKillMore"), 3), Host.Show());
-		Assert.True(T2.Kill(4), Host.Show());
-		Assert.True(T2.Until(() => T2.Shown("TutSpawnBar"), 3), Host.Show());
-		Assert.True(T2.Until(() => T2.Shown("TutKillToSpawn"), 9), Host.Show());
-		Assert.True(T2.Kill(5), Host.Show());
-		Assert.True(T2.Until(() => T2.Shown("TutGetToUnit"), 3), Host.Show());
-		Assert.True(T2.Walk("stray"), Host.Show());
-		Assert.True(T2.Until(() => Time.timeScale == 0, 8), Host.Show());
-		Assert.True(T2.Shown("TutAirstrike"));
-		T2.Go("Airstrike");
+		Assert.True(Flow.Shown("TutWelcome"));
+		Assert.True(Flow.Until(() => Flow.Shown("TutMovement"), 6));
+		Assert.True(Flow.Until(() => Flow.Shown("TutKillEnemy"), 11), Host.Show());
+		Assert.True(Flow.Kill(1), Host.Show());
+		Assert.True(Flow.Until(() => Flow.Shown("TutCollectCoin"), 2), Host.Show());
+		Assert.True(Flow.Walk("coin"), Host.Show());
+		Assert.True(Flow.Until(() => Flow.Shown("TutKillMore"), 3), Host.Show());
+		Assert.True(Flow.Kill(4), Host.Show());
+		Assert.True(Flow.Until(() => Flow.Shown("TutSpawnBar"), 3), Host.Show());
+		Assert.True(Flow.Until(() => Flow.Shown("TutKillToSpawn"), 9), Host.Show());
+		Assert.True(Flow.Kill(5), Host.Show());
+		Assert.True(Flow.Until(() => Flow.Shown("TutGetToUnit"), 3), Host.Show());
+		Assert.True(Flow.Walk("stray"), Host.Show());
+		Assert.True(Flow.Until(() => Time.timeScale == 0, 8), Host.Show());
+		Assert.True(Flow.Shown("TutAirstrike"));
+		Flow.Go("Airstrike");
 		Assert.Equal(1, Time.timeScale);
-		Assert.True(T2.Until(() => Host.Pressable().Contains("Medic"), 5), Host.Show());
-		T2.Go("Medic");
-		Assert.True(T2.Shown("TutComplete"));
-		Assert.True(T2.Until(() => EngineHost.CurrentScene == "StoreScene", 6), Host.Show());
+		Assert.True(Flow.Until(() => Host.Pressable().Contains("Medic"), 5), Host.Show());
+		Flow.Go("Medic");
+		Assert.True(Flow.Shown("TutComplete"));
+		Assert.True(Flow.Until(() => EngineHost.CurrentScene == "StoreScene", 6), Host.Show());
 		Assert.True(PreferenceManager.getTutorialShown());
 		Assert.True(EngineHost.ErrorCount == 0, EngineHost.LastError);
 
-		T2.Menu(false, prefs);   // a new run: the tutorial is not played again
-		T2.Go("Play", "Start");
-		Assert.False(T2.Shown("Tutorial"));
+		Flow.Menu(false, prefs);   // a new run: the tutorial is not played again
+		Flow.Go("Play", "Start");
+		Assert.False(Flow.Shown("Tutorial"));
 		Assert.Contains("Airstrike", Host.Pressable());
 		File.Delete(prefs);
 	}
 
 	[Fact]
-	public void Job19_Survival_NeverCompletesAndItsScoreReachesTheFacebookLeaderboard()
+	public void Survival_NeverCompletesAndItsScoreReachesTheFacebookLeaderboard()
 	{
 		string server = Path.GetTempFileName();   // the App42 and Facebook servers, shared by two players
-		T2.Menu(server: server, fbId: "20002", fbName: "Ann Smith");   // a friend plays a short game first
-		T2.Go("Play", "Survival");
-		Assert.True(T2.Kill(1) && T2.Lose());
-		string friend = T2.End("Score");
-		T2.Go("Facebook");
-		T2.Menu(server: server);
-		T2.Go("Play", "Survival");
+		Flow.Menu(server: server, fbId: "20002", fbName: "Ann Smith");   // a friend plays a short game first
+		Flow.Go("Play", "Survival");
+		Assert.True(Flow.Kill(1) && Flow.Lose());
+		string friend = Flow.End("Score");
+		Flow.Go("Facebook");
+		Flow.Menu(server: server);
+		Flow.Go("Play", "Survival");
 		EnemySpawnerScript spawner = GC.getObjectHandler().enemySpawner;
-		Assert.True(T2.Kill(spawner.totalEnemyInLevel + 2));
+		Assert.True(Flow.Kill(spawner.totalEnemyInLevel + 2));
 		Assert.False(GC.LevelComplete);
 		Assert.True(spawner.counter > spawner.totalEnemyInLevel);
-		Assert.True(T2.Lose());
-		string score = T2.End("Score");
-		Assert.Equal(new[] { "Score", score, score }, new[] { T2.End("Heading"), T2.End("Heading2"), T2.End("BestScore") });
+		Assert.True(Flow.Lose());
+		string score = Flow.End("Score");
+		Assert.Equal(new[] { "Score", score, score }, new[] { Flow.End("Heading"), Flow.End("Heading2"), Flow.End("BestScore") });
 		Assert.Equal(int.Parse(score), PreferenceManager.getSurvivalBestScore());
-		T2.Go("Facebook");
+		Flow.Go("Facebook");
 		Assert.Equal("10001", GC.App42_userId);
-		Assert.False(T2.Shown("Facebook"));
-		Assert.Equal(new[] { "Local", score }, T2.Row(0));
-		Assert.Equal(new[] { "Ann", friend }, T2.Row(1));
-		Assert.Contains("Facebook dialog apprequests", T2.Captured(() => T2.Go("InviteFriend")));
+		Assert.False(Flow.Shown("Facebook"));
+		Assert.Equal(new[] { "Local", score }, Flow.Row(0));
+		Assert.Equal(new[] { "Ann", friend }, Flow.Row(1));
+		Assert.Contains("Facebook dialog apprequests", Flow.Captured(() => Flow.Go("InviteFriend")));
 	}
 
 	[Fact]
-	public void Job20_CampaignFacebook_LoginLoadsBestSavesTheWonLevelAndShowsFriends()
+	public void CampaignFacebook_LoginLoadsBestSavesTheWonLevelAndShowsFriends()
 	{
 		string server = Path.GetTempFileName();
-		T2.Menu(server: server, fbId: "20002", fbName: "Ann Smith");   // a friend wins level 1 and posts it first
-		T2.Go("Play", "Start");
-		Assert.True(T2.Win());
-		T2.Go("Facebook");
-		T2.Menu(server: server);
+		Flow.Menu(server: server, fbId: "20002", fbName: "Ann Smith");   // a friend wins level 1 and posts it first
+		Flow.Go("Play", "Start");
+		Assert.True(Flow.Win());
+		Flow.Go("Facebook");
+		Flow.Menu(server: server);
 		Prime31.Facebook.instance.graphRequest("me/scores", Prime31.HTTPVerb.POST,
 			new System.Collections.Generic.Dictionary<string, object> { { "score", 5000 } }, null);   // the player's best on Facebook
-		T2.Go("Play", "Start");
-		Assert.True(T2.Win(), Host.Show());
-		Assert.Equal("COMPLETED", T2.End("Heading"));
-		T2.Go("Facebook");
-		Assert.Equal("5000", T2.End("BestScore"));
+		Flow.Go("Play", "Start");
+		Assert.True(Flow.Win(), Host.Show());
+		Assert.Equal("COMPLETED", Flow.End("Heading"));
+		Flow.Go("Facebook");
+		Assert.Equal("5000", Flow.End("BestScore"));
 		Assert.Equal(5000, PreferenceManager.getBestScore());
-		Assert.Equal(new[] { "Ann", "LVL 1" }, T2.Row(0));
-		Assert.Equal(new[] { "Local", "LVL 1" }, T2.Row(1));
+		Assert.Equal(new[] { "Ann", "LVL 1" }, Flow.Row(0));
+		Assert.Equal(new[] { "Local", "LVL 1" }, Flow.Row(1));
 		Assert.Equal(2, PreferenceManager.getGameLevel());
-		Assert.Contains("Facebook dialog apprequests", T2.Captured(() => T2.Go("InviteFriend")));
+		Assert.Contains("Facebook dialog apprequests", Flow.Captured(() => Flow.Go("InviteFriend")));
 	}
 
 	[Fact]
-	public void Job21_Adrenaline_PlayTimeFillsItAndTheLevelEndShowsIt()
+	public void Adrenaline_PlayTimeFillsItAndTheLevelEndShowsIt()
 	{
-		T2.Menu();
-		T2.Go("Play", "Start");
+		Flow.Menu();
+		Flow.Go("Play", "Start");
 		float before = AdrenalineManager.AdrenalineValue;
 		Host.Run(12);
 		Assert.InRange(AdrenalineManager.AdrenalineValue - before, 11.5f / 600, 12.5f / 600);
-		Assert.True(T2.Lose());
+		Assert.True(Flow.Lose());
 		float shown = AdrenalineManager.AdrenalineValue;
 		Host.Run(4);
 		Assert.Contains("AdrenalineBar " + (shown * 10.5f).ToString("0.##"), Host.Show());
 	}
 
 	[Fact]
-	public void Job22_DailyGift_DueTwoHoursAfterTheLastAndGivingRestartsTheWait()
+	public void DailyGift_DueTwoHoursAfterTheLastAndGivingRestartsTheWait()
 	{
-		T2.Menu();
+		Flow.Menu();
 		Assert.False(DailyGiftManager.ShouldGiveGifts());
 		Assert.InRange(DailyGiftManager.TimeTillNextGift(), 7190, 7200);
 		PlayerPrefs.SetString("gamestarttime", DateTime.Now.AddMinutes(-121).ToString());
@@ -366,16 +366,16 @@ public class MenuStoreTests
 	}
 
 	[Fact]
-	public void Job23_Ads_PlacementsBannersAndInterstitials()
+	public void Ads_PlacementsBannersAndInterstitials()
 	{
-		T2.Menu();
-		T2.Go("Store", "MainMenu", "Play", "Start");
+		Flow.Menu();
+		Flow.Go("Store", "MainMenu", "Play", "Start");
 		int opens = Upsight.Requests.Count(r => r == "requestAppOpen");
 		Host.Background();
 		Host.Foreground();
 		Assert.Equal(opens + 1, Upsight.Requests.Count(r => r == "requestAppOpen"));
-		T2.Go("Resume");   // coming back paused the game
-		Assert.True(T2.Lose());
+		Flow.Go("Resume");   // coming back paused the game
+		Assert.True(Flow.Lose());
 		foreach (string p in new[] { "game_launch", "main_menu", "store_open", "game_resume", "level_complete" })
 			Assert.Contains("sendContentRequest " + p, Upsight.Requests);
 		foreach (string r in new[] { "showBanner True", "initTapjoy", "reportApplicationOpen", "showBanner False" })
@@ -386,7 +386,7 @@ public class MenuStoreTests
 		Host.Start(null, 1);   // a launch once ads were removed: no banner at all
 		PreferenceManager.SaveIsAdsRemoved();
 		Host.Run(0.5f);
-		T2.Go("Play", "Start");
+		Flow.Go("Play", "Start");
 		Assert.DoesNotContain(MoPubAndroid.Requests, r => r.StartsWith("create") || r == "showBanner True");
 	}
 }

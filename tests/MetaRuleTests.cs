@@ -1,4 +1,4 @@
-// T2: the rules behind the menu, store and meta jobs: saved figures, costs, adrenaline, billing, the App42 leaderboard.
+// The rules behind the menu and the store: saved figures, costs, adrenaline, billing, the App42 leaderboard.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,17 +32,17 @@ public class MetaRuleTests
 	{
 		Host.Stick(1, 0);
 		Host.Run(0.5f);
-		float x = T2.Leader.transform.position.x;
+		float x = Flow.Leader.transform.position.x;
 		Host.Run(1);
 		Host.StickOff();
-		return T2.Leader.transform.position.x - x;
+		return Flow.Leader.transform.position.x - x;
 	}
 
 	[Fact]
 	public void Prefs_DefaultsThenSavedFiguresCarryOverARestart()
 	{
 		string prefs = Path.GetTempFileName();
-		T2.Menu(false, prefs);
+		Flow.Menu(false, prefs);
 		Assert.Equal(new[] { 4000, 5, 6, 1, 0, 0, 0, 0 }, new[] { PreferenceManager.getCoins(), PreferenceManager.getAirstrikeCount(),
 			PreferenceManager.getMedicSupport(), PreferenceManager.getGameLevel(), PreferenceManager.getBestScore(),
 			PreferenceManager.getSurvivalBestScore(), PreferenceManager.getMegnitValue(), PreferenceManager.getSquadSpeed() });
@@ -54,14 +54,14 @@ public class MetaRuleTests
 
 		PreferenceManager.setTutorialShown();
 		PreferenceManager.setStoreTutorialShown();
-		T2.Go("Sound", "Store", "BuyAirstrike", "SoldierUpgrades", "NextSoldier", "NextSoldier", "NextSoldier", "Unlock", "MainMenu", "Play", "Start");
+		Flow.Go("Sound", "Store", "BuyAirstrike", "SoldierUpgrades", "NextSoldier", "NextSoldier", "NextSoldier", "Unlock", "MainMenu", "Play", "Start");
 		Host.Run(10);
 		float adrenaline = AdrenalineManager.AdrenalineValue;
 		Assert.True(adrenaline > 0.01f);
 		Ago("gamestarttime", 119);   // the last gift 1 h 59 min ago
 		Host.Quit();
 
-		T2.Menu(false, prefs);
+		Flow.Menu(false, prefs);
 		Assert.Equal(new[] { 4000 - 300 - 3000, 6 }, new[] { PreferenceManager.getCoins(), PreferenceManager.getAirstrikeCount() });
 		Assert.True(PreferenceManager.getUnitUnlocked(GC.Player.MEDICS) && PreferenceManager.getTutorialShown() && PreferenceManager.getStoreTutorialShown());
 		Assert.Equal("SoundOff", Host.Find("Sound").GetComponent<SpriteRenderer>().sprite.name);
@@ -75,23 +75,23 @@ public class MetaRuleTests
 	public void Costs_GrowBy8PercentAcrossARestartAndTooFewCoinsOpensTheInAppTab()
 	{
 		string prefs = Path.GetTempFileName();
-		T2.Menu(true, prefs);
-		T2.Go("Store", "BuyMagnet", "BuyMagnet", "BuyMagnet", "SoldierUpgrades", "Upgrade3", "Upgrade3");
+		Flow.Menu(true, prefs);
+		Flow.Go("Store", "BuyMagnet", "BuyMagnet", "BuyMagnet", "SoldierUpgrades", "Upgrade3", "Upgrade3");
 		Assert.Equal(4000 - 500 - 540 - 583 - 18 - 19, PreferenceManager.getCoins());
-		Assert.Equal("20", T2.Text("Upgrade3Cost"));
-		T2.Menu(false, prefs);   // a restart: costs go on from the saved levels
-		T2.Go("Store");
-		Assert.Equal(new[] { "629", "400" }, new[] { T2.Text("MagnetCost"), T2.Text("SquadSpeedCost") });
-		T2.Go("SoldierUpgrades");
-		Assert.Equal("20", T2.Text("Upgrade3Cost"));
+		Assert.Equal("20", Flow.Text("Upgrade3Cost"));
+		Flow.Menu(false, prefs);   // a restart: costs go on from the saved levels
+		Flow.Go("Store");
+		Assert.Equal(new[] { "629", "400" }, new[] { Flow.Text("MagnetCost"), Flow.Text("SquadSpeedCost") });
+		Flow.Go("SoldierUpgrades");
+		Assert.Equal("20", Flow.Text("Upgrade3Cost"));
 
 		PreferenceManager.addCoins(10 - PreferenceManager.getCoins());
-		T2.Go("Upgrade1");
-		Assert.True(T2.Shown("InAppPanel") && !T2.Shown("SoldierPanel"));
-		T2.Go("TeamUpgrades", "BuyMedikit");
-		Assert.True(T2.Shown("InAppPanel") && !T2.Shown("TeamPanel"));
-		T2.Go("SoldierUpgrades", "NextSoldier", "NextSoldier", "NextSoldier", "Unlock");
-		Assert.True(T2.Shown("InAppPanel") && !T2.Shown("SoldierPanel"));
+		Flow.Go("Upgrade1");
+		Assert.True(Flow.Shown("InAppPanel") && !Flow.Shown("SoldierPanel"));
+		Flow.Go("TeamUpgrades", "BuyMedikit");
+		Assert.True(Flow.Shown("InAppPanel") && !Flow.Shown("TeamPanel"));
+		Flow.Go("SoldierUpgrades", "NextSoldier", "NextSoldier", "NextSoldier", "Unlock");
+		Assert.True(Flow.Shown("InAppPanel") && !Flow.Shown("SoldierPanel"));
 		Assert.Equal(new[] { 10, 0, 6 }, new[] { PreferenceManager.getCoins(), PreferenceManager.getUnitLevel(GC.Player.SNIPER, GC.PlayerUpgrade.RANGE),
 			PreferenceManager.getMedicSupport() });
 		Assert.False(PreferenceManager.getUnitUnlocked(GC.Player.MEDICS));
@@ -101,15 +101,15 @@ public class MetaRuleTests
 	[Fact]
 	public void Adrenaline_FullAtTenMinutesSpeedsTheSquadAndDrainsOverHalfAnHourClosed()
 	{
-		T2.Menu();
+		Flow.Menu();
 		Host.Background();
 		PreferenceManager.setAdrenalineValue(0.99f);   // 594 s played
 		Host.Foreground();
-		T2.Go("Play", "Start");
+		Flow.Go("Play", "Start");
 		Host.Run(6);
 		Assert.Equal(1f, AdrenalineManager.AdrenalineValue);
 		float notFull = Speed();
-		T2.Go("Pause", "Retry");   // a new game with the bar full
+		Flow.Go("Pause", "Retry");   // a new game with the bar full
 		Assert.Equal("MainScene", EngineHost.CurrentScene);
 		Assert.Equal(250, notFull, 0);
 		Assert.Equal(260, Speed(), 0);
@@ -127,22 +127,22 @@ public class MetaRuleTests
 	[Fact]
 	public void Billing_UnpaidAnswersChangeNothingAndApprovedPurchasesDeliver()
 	{
-		T2.Menu();
-		T2.Go("Store", "InApp", "Offer1", "Offer2", "Offer3", "Offer4", "Offer5", "Offer6", "Offer7", "RemoveAds");
+		Flow.Menu();
+		Flow.Go("Store", "InApp", "Offer1", "Offer2", "Offer3", "Offer4", "Offer5", "Offer6", "Offer7", "RemoveAds");
 		Assert.Equal(4000, PreferenceManager.getCoins());
 		Assert.False(PreferenceManager.getIsAdsRemoved());
 		Prime31.GoogleIAB.ApproveForTest("cm3.00003");
-		T2.Go("Offer3");
+		Flow.Go("Offer3");
 		Assert.Equal(10000, PreferenceManager.getCoins());
-		Assert.Equal("10000", T2.Text("Coins"));
-		Prime31.GoogleIAB.ApproveForTest("cm3.noads");
-		T2.Go("RemoveAds");
+		Assert.Equal("10000", Flow.Text("Coins"));
+		Prime31.GoogleIAB.ApproveForTest(InAppHandler.InAppID_AdRemoval);
+		Flow.Go("RemoveAds");
 		Assert.True(PreferenceManager.getIsAdsRemoved());
 		MoPubAndroid.Requests.Clear();
-		T2.Go("MainMenu", "Play", "Start", "Pause", "Menu", "Store", "MainMenu");
+		Flow.Go("MainMenu", "Play", "Start", "Pause", "Menu", "Store", "MainMenu");
 		Assert.DoesNotContain(MoPubAndroid.Requests, r => r == "showBanner True" || r.StartsWith("create") || r.Contains("Interstitial") || r == "initTapjoy");
 		PlayerPrefs.DeleteAll();   // a reinstall: billing still knows the purchase, Restore brings it back
-		T2.Go("Restore");
+		Flow.Go("Restore");
 		Assert.True(PreferenceManager.getIsAdsRemoved());
 	}
 
@@ -150,22 +150,22 @@ public class MetaRuleTests
 	public void App42_FirstScoreSavedAfterNotFoundABetterOneEditedOnALaterStart()
 	{
 		string prefs = Path.GetTempFileName(), server = Path.GetTempFileName();
-		T2.Menu(prefs: prefs, server: server);
-		T2.Go("Play", "Survival");
-		Assert.True(T2.Kill(2) && T2.Lose());
-		string first = T2.End("Score");
-		T2.Go("Facebook");   // signs in: no score for the player yet, so it is saved
+		Flow.Menu(prefs: prefs, server: server);
+		Flow.Go("Play", "Survival");
+		Assert.True(Flow.Kill(2) && Flow.Lose());
+		string first = Flow.End("Score");
+		Flow.Go("Facebook");   // signs in: no score for the player yet, so it is saved
 		string id = PreferenceManager.getApp42UserScoreId();
 		Assert.Equal(new[] { id + "=" + first }, Board.Of("10001"));
-		Assert.Equal(new[] { "Local", first }, T2.Row(0));
+		Assert.Equal(new[] { "Local", first }, Flow.Row(0));
 
-		T2.Menu(prefs: prefs, server: server);   // a later start edits the score id saved in the preferences
-		T2.Go("Play", "Survival");
-		Assert.True(T2.Kill(int.Parse(first) / 10 + 2) && T2.Lose());
-		string better = T2.End("Score");
-		T2.Go("Facebook");
+		Flow.Menu(prefs: prefs, server: server);   // a later start edits the score id saved in the preferences
+		Flow.Go("Play", "Survival");
+		Assert.True(Flow.Kill(int.Parse(first) / 10 + 2) && Flow.Lose());
+		string better = Flow.End("Score");
+		Flow.Go("Facebook");
 		Assert.Equal(new[] { id + "=" + better }, Board.Of("10001"));   // edited, not added
-		Assert.Equal(new[] { "Local", better }, T2.Row(0));
+		Assert.Equal(new[] { "Local", better }, Flow.Row(0));
 		Assert.Equal(int.Parse(better), PreferenceManager.getSurvivalBestScore());
 	}
 }
