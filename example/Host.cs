@@ -114,7 +114,7 @@ public static class Host
 		}
 		if (box == null) return null;
 		RaycastHit[] hits = Physics.RaycastAll(new Vector3(p.x, p.y, -100000), Vector3.forward, 1000000);
-		Collider first = hits.Select(h => h.collider).OrderBy(h => h.transform.position.z).FirstOrDefault();
+		Collider first = hits.Select(h => h.collider).OrderBy(c => c.transform.position.z).FirstOrDefault();
 		if (first == null) return "not shown yet";
 		return first == box ? null : "covered by " + first.name;
 	}

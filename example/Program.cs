@@ -56,7 +56,7 @@ public static class Program
 				return "ran " + a + " s, scene " + EngineHost.CurrentScene;
 			case "press":
 				if (w.Length < 2) return "usage: press NAME";
-				return Host.Press(line.Trim().Substring(w[0].Length).Trim());
+				return Host.Press(line.Substring(w[0].Length).Trim());
 			case "stick":
 				if (w.Length == 2 && w[1] == "off") { Host.StickOff(); return "stick released"; }
 				if (w.Length < 3 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out a)

@@ -1,7 +1,6 @@
 // Scene builders registered with EngineHost for every scene the code loads by name: SplashScene (first), StartScene,
 // StoreScene and WaitScene here, MainScene in ScenesMain.cs. Each makes the scene's objects with the game's own scripts,
 // their inspector fields wired as the scene would have them; the art is blank placeholders.
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 

@@ -54,7 +54,7 @@ namespace Prime31
 		{
 			sessionOpen = false;
 			players.Clear();
-			foreach (string[] f in ServerFile.Read("facebook")) players.Add(new Account { id = f[0], name = f[1], score = f[2] == "" ? (long?)null : long.Parse(f[2]) });
+			foreach (string[] f in ServerFile.Read("facebook")) players.Add(new Account { id = f[0], name = f[1], score = f[2] == "" ? null : long.Parse(f[2]) });
 		}
 
 		internal static void SignIn()

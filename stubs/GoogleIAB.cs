@@ -30,7 +30,7 @@ namespace Prime31
 		internal static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
 		internal static void RaiseInventory(List<GooglePurchase> p, List<GoogleSkuInfo> s) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(p, s); }
 		internal static void RaisePurchaseSucceeded(GooglePurchase p) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(p); }
-		internal static void RaisePurchaseFailed(string e, int code) { if (purchaseFailedEvent != null) purchaseFailedEvent(e, code); }
+		internal static void RaisePurchaseFailed(string error, int code) { if (purchaseFailedEvent != null) purchaseFailedEvent(error, code); }
 	}
 
 	public static class GoogleIAB

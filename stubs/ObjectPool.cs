@@ -26,7 +26,7 @@ public static class ObjectPool
 		}
 		if (obj == null)
 		{
-			obj = (GameObject)Object.Instantiate(key, position, Quaternion.identity);
+			obj = Object.Instantiate(key, position, Quaternion.identity);
 			prefabOf[obj] = key;
 		}
 		obj.transform.parent = null;
