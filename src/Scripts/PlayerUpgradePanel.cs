@@ -213,7 +213,6 @@ public class PlayerUpgradePanel : MonoBehaviour {
 
 	int getUpdatedCost(int attributeLevel, int initialCost)
 	{
-		int cost = (int) (initialCost * System.Math.Pow ((double)costMul, attributeLevel));
-		return cost;
+		return (int) (initialCost * System.Math.Pow (costMul, attributeLevel));
 	}
 }

@@ -128,7 +128,6 @@ public class TeamUpgradePAnel : MonoBehaviour {
 	
 	int getUpdatedCost(int attributeLevel, int initialCost)
 	{
-		int cost = (int) (initialCost * System.Math.Pow (CostMul, attributeLevel));
-		return cost;
+		return (int) (initialCost * System.Math.Pow (CostMul, attributeLevel));
 	}
 }

@@ -82,9 +82,6 @@ public class LevelCompleteFailSCript : MonoBehaviour {
 					 = "1234";
 				
 				tk2dSprite placeholder = leaderboardItem.transform.FindChild("Sprite").gameObject.GetComponent<tk2dSprite>();
-				Bounds prevBounds = placeholder.GetBounds();
-				float prevWidth = prevBounds.size.x;
-				float prevHeight = prevBounds.size.y;
 
 				GameObject avatar = (GameObject)Instantiate(placeholder.gameObject);
 				avatar.transform.parent = placeholder.transform.parent;
@@ -494,7 +491,7 @@ public class LevelCompleteFailSCript : MonoBehaviour {
 		isLoading = false;
 	}
 
-	IEnumerator LoadAvatar(int userCount,String url,int leaderboardTotal)
+	IEnumerator LoadAvatar(int index,String url,int leaderboardTotal)
 	{
 		yield return null;
 
@@ -510,7 +507,7 @@ public class LevelCompleteFailSCript : MonoBehaviour {
 			yield return null;
 		}
 		
-		fbPictures[userCount] = www.texture;
+		fbPictures[index] = www.texture;
 		
 		if(++leaderboardCount >= leaderboardTotal)
 		{

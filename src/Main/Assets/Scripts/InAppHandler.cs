@@ -163,62 +163,52 @@ public class InAppHandler : MonoBehaviour {
 	{
 		Debug.Log( "purchaseSucceededEvent: " + purchase );
 
-		double revenue = 0.99;
-
 		if(purchase.productId.Equals(InAppID_AdRemoval))
 		{
 			AdStatusRecieved(true);
 			areAdsDisabled = true;
-			revenue = 0.99;
 		}
 		else if(purchase.productId.Equals(InAppID_Coins1))
 		{
 			Prime31.GoogleIAB.consumeProduct(InAppID_Coins1);
 			PreferenceManager.addCoins(Coins1);
 			CoinsPurchased(Coins1);
-			revenue = 0.99;
 		}
 		else if(purchase.productId.Equals(InAppID_Coins2))
 		{
 			Prime31.GoogleIAB.consumeProduct(InAppID_Coins2);
 			PreferenceManager.addCoins(Coins2);
 			CoinsPurchased(Coins2);
-			revenue = 2.99;
 		}
 		else if(purchase.productId.Equals(InAppID_Coins3))
 		{
 			Prime31.GoogleIAB.consumeProduct(InAppID_Coins3);
 			PreferenceManager.addCoins(Coins3);
 			CoinsPurchased(Coins3);
-			revenue = 4.99;
 		}
 		else if(purchase.productId.Equals(InAppID_Coins4))
 		{
 			Prime31.GoogleIAB.consumeProduct(InAppID_Coins4);
 			PreferenceManager.addCoins(Coins4);
 			CoinsPurchased(Coins4);
-			revenue = 9.99;
 		}
 		else if(purchase.productId.Equals(InAppID_Coins5))
 		{
 			Prime31.GoogleIAB.consumeProduct(InAppID_Coins5);
 			PreferenceManager.addCoins(Coins5);
 			CoinsPurchased(Coins5);
-			revenue = 19.99;
 		}
 		else if(purchase.productId.Equals(InAppID_Coins6))
 		{
 			Prime31.GoogleIAB.consumeProduct(InAppID_Coins6);
 			PreferenceManager.addCoins(Coins6);
 			CoinsPurchased(Coins6);
-			revenue = 49.99;
 		}
 		else if(purchase.productId.Equals(InAppID_Coins7))
 		{
 			Prime31.GoogleIAB.consumeProduct(InAppID_Coins7);
 			PreferenceManager.addCoins(Coins7);
 			CoinsPurchased(Coins7);
-			revenue = 99.99;
 		}
 	}
 	void purchaseFailedEvent( string error, int errorCode )
