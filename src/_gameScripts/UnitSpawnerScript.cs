@@ -203,9 +203,9 @@ public class UnitSpawnerScript : MonoBehaviour
                 suiUnit.onSuiciderSpawn();
                 return suiUnit.gameObject;
             case GC.Player.MG:
-                var magUnit = ObjectPool.Spawn<MGUnitScript>(prefabUnit[id].GetComponent<MGUnitScript>(), pos);
-                magUnit.onSpawn();
-                return magUnit.gameObject;
+                var mgUnit = ObjectPool.Spawn<MGUnitScript>(prefabUnit[id].GetComponent<MGUnitScript>(), pos);
+                mgUnit.onSpawn();
+                return mgUnit.gameObject;
         }
         return null;
     }

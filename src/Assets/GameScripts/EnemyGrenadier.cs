@@ -88,9 +88,9 @@ public class EnemyGrenadier : EnemyUnitScript
 	public Vector3 getTarget (){
 		GameObject[] allUnits = GameObject.FindGameObjectsWithTag ("unit");
 		if (allUnits.Length > 0) {
-			foreach (GameObject gh in allUnits) {
-				if (Vector3.Distance (transform.position, gh.transform.position) < range) {
-					return gh.transform.position;
+			foreach (GameObject unit in allUnits) {
+				if (Vector3.Distance (transform.position, unit.transform.position) < range) {
+					return unit.transform.position;
 				}
 			}
 		}

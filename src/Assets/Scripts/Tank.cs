@@ -41,8 +41,8 @@ public class Tank : EnemyUnitScript {
 					moveDirection.z = 0;
 					moveDirection.Normalize();
 					
-					Vector3 target = moveDirection * FOLLOW_SPEED + currentPosition;
-					transform.position = Vector3.Lerp(currentPosition, target, Time.deltaTime);
+					Vector3 newPosition = moveDirection * FOLLOW_SPEED + currentPosition;
+					transform.position = Vector3.Lerp(currentPosition, newPosition, Time.deltaTime);
 					
 					prevX = curX;
 					curX = transform.localPosition.x;
@@ -83,13 +83,13 @@ public class Tank : EnemyUnitScript {
 						{
 							gunObject.transform.localRotation = Quaternion.Lerp( gunObject.transform.localRotation, Quaternion.Euler(0, 0, Mathf.Rad2Deg * (UtilMethods.getAngle(new Vector2(target.transform.position.x,target.transform.position.y), new Vector2(transform.position.x , transform.position.y))) - 270), Time.deltaTime * gunRotationSpeed);		
 						}else{
-							gunObject.transform.localRotation = Quaternion.Lerp( gunObject.transform.localRotation, Quaternion.Euler(0, 0, 180 - 57.29578f * (UtilMethods.getAngle(new Vector2(target.transform.position.x,target.transform.position.y), new Vector2(transform.position.x , transform.position.y))) - 270), Time.deltaTime * gunRotationSpeed);		
+							gunObject.transform.localRotation = Quaternion.Lerp( gunObject.transform.localRotation, Quaternion.Euler(0, 0, 180 - Mathf.Rad2Deg * (UtilMethods.getAngle(new Vector2(target.transform.position.x,target.transform.position.y), new Vector2(transform.position.x , transform.position.y))) - 270), Time.deltaTime * gunRotationSpeed);		
 						}
 					}else
 					{
 						if(Mathf.Sign(transform.localScale.x) == -1)
 						{
-							gunObject.transform.localRotation = Quaternion.Lerp( gunObject.transform.localRotation, Quaternion.Euler(0, 0, 180 - 57.29578f * (UtilMethods.getAngle(new Vector2(target.transform.position.x,target.transform.position.y), new Vector2(transform.position.x , transform.position.y))) - 270), Time.deltaTime * gunRotationSpeed);		
+							gunObject.transform.localRotation = Quaternion.Lerp( gunObject.transform.localRotation, Quaternion.Euler(0, 0, 180 - Mathf.Rad2Deg * (UtilMethods.getAngle(new Vector2(target.transform.position.x,target.transform.position.y), new Vector2(transform.position.x , transform.position.y))) - 270), Time.deltaTime * gunRotationSpeed);		
 						}
 						else
 						{

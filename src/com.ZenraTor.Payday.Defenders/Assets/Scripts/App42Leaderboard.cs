@@ -12,7 +12,7 @@ public class App42Leaderboard : MonoBehaviour
 
 	public static event Action OnUserIdAcquired = delegate { };
 
-	ServiceAPI sp;
+	ServiceAPI serviceAPI;
 	ScoreBoardService scoreBoardService;
 	String success;
 	int numberOfRecords = 5;
@@ -41,31 +41,31 @@ public class App42Leaderboard : MonoBehaviour
 
 	void Start ()
 	{
-		sp = new ServiceAPI (GC.App42_apiKey, GC.App42_secretKey);
+		serviceAPI = new ServiceAPI (GC.App42_apiKey, GC.App42_secretKey);
 	}
 	
 	public void submitUserScore (double pScore)
 	{
-		scoreBoardService = sp.BuildScoreBoardService ();
+		scoreBoardService = serviceAPI.BuildScoreBoardService ();
 		scoreBoardService.SaveUserScore (GC.App42_gameName, GC.App42_userId, pScore, scoreSubmitCallBack);
 	}
 
 	private void getOverallScore ()
 	{
-		scoreBoardService = sp.BuildScoreBoardService ();
+		scoreBoardService = serviceAPI.BuildScoreBoardService ();
 		scoreBoardService.GetTopNRankings (GC.App42_gameName, numberOfRecords, scoreRetrieveCallBack);
 	}
 
 	public void getFacebookFriendsScore ()
 	{
 		Debug.Log ("GET FACEBOOK LIST");
-		scoreBoardService = sp.BuildScoreBoardService ();
+		scoreBoardService = serviceAPI.BuildScoreBoardService ();
 		scoreBoardService.GetTopNRankersFromFacebook (GC.App42_gameName, GC.App42_fbAccessToken, numberOfRecords, facebookRetrieveCallBack);
 	}
 
 	public void getUserScore ()
 	{
-		scoreBoardService = sp.BuildScoreBoardService ();
+		scoreBoardService = serviceAPI.BuildScoreBoardService ();
 		if (scoreBoardService == null) {
 			Debug.Log ("score service is null");
 		}
@@ -74,7 +74,7 @@ public class App42Leaderboard : MonoBehaviour
 
 	public void editUserScore (double pScore)
 	{
-		scoreBoardService = sp.BuildScoreBoardService ();
+		scoreBoardService = serviceAPI.BuildScoreBoardService ();
 		scoreBoardService.EditScoreValueById (PreferenceManager.getApp42UserScoreId (), pScore, editCallBack);
 	}
 	
