@@ -327,14 +327,14 @@ public class Cannon : MonoBehaviour
 	
 	void BombFire()
 	{
-		GameObject leader = getTarget ();
-		if(leader == null)
+		GameObject target = getTarget ();
+		if(target == null)
 		{
 			return;
 		}
 		GameObject bomb1 = (GameObject)GameObject.Instantiate (bomb, gameObject.transform.position, gameObject.transform.rotation);
 		
-		iTween.MoveTo(bomb1, iTween.Hash("position", leader.transform.position, "easeType", iTween.EaseType.easeInCirc));
+		iTween.MoveTo(bomb1, iTween.Hash("position", target.transform.position, "easeType", iTween.EaseType.easeInCirc));
 		Destroy(bomb1.gameObject,1f);
 	}
 
